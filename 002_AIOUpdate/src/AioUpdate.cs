@@ -1,4 +1,3 @@
-using AIOUpdate.DataAnalysis;
 using AIOUpdate.DataPacket;
 using AIOUpdate.Tools;
 using IUpdateLib;
