@@ -36,20 +36,21 @@ public partial class Simulator
         _params = Box.Slots.ToDictionary(s => s.Slot, s => new byte[s.PrmLen]);
         _outputs = Box.Slots.ToDictionary(s => s.Slot, s => new byte[s.OutputBytes]);
         _pconnUdp = new UdpClient(new IPEndPoint(Address, PconnPort));
-        _ = Task.Run(async () =>
+        new Thread(() =>
         {
             while (true)
             {
                 try
                 {
-                    var request = await _pconnUdp.ReceiveAsync(Cts.Token);
-                    if (PconnAnswer(request.Buffer) is { } reply)
-                        await _pconnUdp.SendAsync(reply, request.RemoteEndPoint);
+                    IPEndPoint from = null;
+                    byte[] request = _pconnUdp.Receive(ref from);
+                    if (PconnAnswer(request) is { } reply)
+                        _pconnUdp.Send(reply, reply.Length, from);
                 }
                 catch (Exception) when (Cts.IsCancellationRequested) { return; }
                 catch (SocketException) { }
             }
-        });
+        }) { IsBackground = true }.Start();
         if (PconnSerialPort == null) return;
         var port = new SerialPort(PconnSerialPort, 115200, Parity.None, 8, StopBits.One) { ReadTimeout = 100 };
         port.Open();
