@@ -10,7 +10,6 @@ using RenveLix.View;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using MahApps.Metro;
-using Microsoft.Runtime.CompilerServices;
 
 namespace RenveLix.ViewModel
 {

@@ -1,4 +1,3 @@
-using RenveLix.Core;
 using IUpdateLib;
 
 namespace RenveLix.ViewModel

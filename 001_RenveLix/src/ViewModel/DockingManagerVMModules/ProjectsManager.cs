@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight;
 using RenveLix.GSDModel;
 using RenveLix.ViewModel.DockingManagerVMModules;
 using RenveLix.Model;
-using RenveLix.Model.BoxDevice;
 using RenveLix.View;
 using RenveLix.Messages;
 using System.Windows;

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace RenveLix
+{
+    /// <summary>
+    /// 全局配置。The settings kept in GloableConfig.xml beside the program. The file is written
+    /// with the defaults when it is missing, and SaveConfig writes the current values back.
+    /// </summary>
+    [XmlRoot("GloableConfig")]
+    public class GloableConfigManager
+    {
+        /// <summary>
+        /// 配置文件名，在程序目录下。
+        /// </summary>
+        public const string ConfigFileName = "GloableConfig.xml";
+
+        private static readonly Lazy<GloableConfigManager> _instance = new Lazy<GloableConfigManager>(LoadConfig);
+
+        public static GloableConfigManager Instance => _instance.Value;
+
+        /// <summary>
+        /// 设备描述文件名，在 GsdDir 下。
+        /// </summary>
+        public string GsdFileName { get; set; } = "AIOBox.gsdx";
+
+        /// <summary>
+        /// 厂商信息文件路径; empty when there is none. A relative path is taken from the program
+        /// folder.
+        /// </summary>
+        public string CnifPath { get; set; } = string.Empty;
+
+        /// <summary>
+        /// 当前语言代码，例如 "zh-CN"。
+        /// </summary>
+        public string CurrentLanguage { get; set; } = "zh-CN";
+
+        /// <summary>
+        /// 主题色名称（MahApps accent name）。
+        /// </summary>
+        public string Accent { get; set; } = "Blue";
+
+        /// <summary>
+        /// 扫描广播地址. The scan dialog sends its scan, light and network commands to this address
+        /// on UDP port 8967.
+        /// </summary>
+        public string BroadcastAddress { get; set; } = "255.255.255.255";
+
+        /// <summary>
+        /// 设备描述文件目录: the GSD folder of the program, ending in a separator so that a file name
+        /// can be appended.
+        /// </summary>
+        [XmlIgnore]
+        public string GsdDir => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GSD") + Path.DirectorySeparatorChar;
+
+        /// <summary>
+        /// Names of the files now in GsdDir; a new list on every read, empty without the folder.
+        /// </summary>
+        [XmlIgnore]
+        public List<string> GsdFiles
+        {
+            get
+            {
+                if (!Directory.Exists(GsdDir))
+                {
+                    return new List<string>();
+                }
+                return Directory.GetFiles(GsdDir).Select(Path.GetFileName).OrderBy(f => f).ToList();
+            }
+        }
+
+        /// <summary>
+        /// 语言文件目录: the Languages folder of the program, one file per language.
+        /// </summary>
+        [XmlIgnore]
+        public string LanguageDir => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages") + Path.DirectorySeparatorChar;
+
+        /// <summary>
+        /// The languages that have a file in LanguageDir.
+        /// </summary>
+        [XmlIgnore]
+        public List<AioLanguage> Languages
+        {
+            get
+            {
+                return ReadLanguageFiles()
+                    .Select(f => new AioLanguage { Language = f.Language, LanguageName = f.LanguageName })
+                    .ToList();
+            }
+        }
+
+        /// <summary>
+        /// The key -> text table of CurrentLanguage's file; empty when no file gives that language,
+        /// so every text falls back to its default.
+        /// </summary>
+        public IDictionary<string, string> LoadLanguageTable()
+        {
+            var table = new Dictionary<string, string>();
+            var file = ReadLanguageFiles().FirstOrDefault(f => f.Language == CurrentLanguage);
+            if (file != null)
+            {
+                foreach (var text in file.Texts)
+                {
+                    table[text.Key] = text.Value ?? string.Empty;
+                }
+            }
+            return table;
+        }
+
+        /// <summary>
+        /// 保存配置到配置文件。
+        /// </summary>
+        public static void SaveConfig()
+        {
+            WriteConfig(Instance);
+        }
+
+        private static string ConfigFilePath => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigFileName);
+
+        private static GloableConfigManager LoadConfig()
+        {
+            if (!File.Exists(ConfigFilePath))
+            {
+                var config = new GloableConfigManager();
+                WriteConfig(config);
+                return config;
+            }
+            using (var stream = File.OpenRead(ConfigFilePath))
+            {
+                return (GloableConfigManager)new XmlSerializer(typeof(GloableConfigManager)).Deserialize(stream);
+            }
+        }
+
+        private static void WriteConfig(GloableConfigManager config)
+        {
+            using (var stream = File.Create(ConfigFilePath))
+            {
+                new XmlSerializer(typeof(GloableConfigManager)).Serialize(stream, config);
+            }
+        }
+
+        private List<AioLanguageFile> ReadLanguageFiles()
+        {
+            var files = new List<AioLanguageFile>();
+            if (!Directory.Exists(LanguageDir))
+            {
+                return files;
+            }
+            var serializer = new XmlSerializer(typeof(AioLanguageFile));
+            foreach (var path in Directory.GetFiles(LanguageDir, "*.xml").OrderBy(p => p))
+            {
+                using (var stream = File.OpenRead(path))
+                {
+                    files.Add((AioLanguageFile)serializer.Deserialize(stream));
+                }
+            }
+            return files;
+        }
+    }
+
+    /// <summary>
+    /// 语言：代码（例如 "zh-CN"）和显示名称。
+    /// </summary>
+    public class AioLanguage
+    {
+        public string Language { get; set; }
+
+        public string LanguageName { get; set; }
+    }
+
+    /// <summary>
+    /// Layout of a language file:
+    /// <code>
+    /// &lt;LanguageFile Language="zh-CN" LanguageName="简体中文"&gt;
+    ///   &lt;Text Key="MainMenuFile"&gt;文件&lt;/Text&gt;
+    /// &lt;/LanguageFile&gt;
+    /// </code>
+    /// </summary>
+    [XmlRoot("LanguageFile")]
+    public class AioLanguageFile
+    {
+        [XmlAttribute]
+        public string Language { get; set; }
+
+        [XmlAttribute]
+        public string LanguageName { get; set; }
+
+        [XmlElement("Text")]
+        public List<AioLanguageText> Texts { get; set; } = new List<AioLanguageText>();
+    }
+
+    /// <summary>
+    /// One key and its text.
+    /// </summary>
+    public class AioLanguageText
+    {
+        [XmlAttribute]
+        public string Key { get; set; }
+
+        [XmlText]
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace RenveLix.Messages
+{
+    /// <summary>
+    /// 新建工程：the name of the project to create.
+    /// </summary>
+    public class CreateNewProjectCommand : AIOCommand<string>
+    {
+        public CreateNewProjectCommand(Action<string> action) : base(action)
+        {
+        }
+
+        public CreateNewProjectCommand(string content) : base(content)
+        {
+        }
+    }
+}
