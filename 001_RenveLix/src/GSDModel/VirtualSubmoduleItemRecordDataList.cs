@@ -13,6 +13,7 @@ namespace RenveLix.GSDModel
         
         private System.Collections.Generic.List<ParameterRecordDataItem> parameterRecordDataItemField;
         
+        [System.Xml.Serialization.XmlElementAttribute("ParameterRecordDataItem")]
         public System.Collections.Generic.List<ParameterRecordDataItem> ParameterRecordDataItem {
             get {
                 return this.parameterRecordDataItemField;

@@ -5,8 +5,6 @@ using BoxPconn;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Runtime.CompilerServices;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -406,7 +404,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             {
                 try
                 {
-                    if (IsOnline == false)
+                    if (IsOnline)
                         return;
                     await CommBoard.UploadAllParamsAsync();
                     Logger.Info(NodeName, AIOStringInfo.MsgUploadConfigSuccess);
@@ -425,7 +423,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
              {
                  try
                  {
-                     if (IsOnline == false)
+                     if (IsOnline)
                          return;
                      await CommBoard.DownloadAllParamsAsync();
                      Logger.Info(NodeName, AIOStringInfo.MsgDownloadConfigSuccess);
