@@ -18,6 +18,7 @@ namespace RenveLix.View
     /// </summary>
     public partial class AioUpdateWindow : Window
     {
+        public static readonly RoutedUICommand ControlDCommand = new RoutedUICommand("Super Admin", "ControlD", typeof(AioUpdateWindow));
         int _ctrlOCount = 0;
         int _ctrlDCount = 0;
         public AioUpdateWindow()

@@ -1,7 +1,4 @@
 using RenveLix;
-using RenveLix.Core;
-using RenveLix.Resources;
-using RenveLix.Service;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
@@ -56,7 +53,7 @@ namespace RenveLix.ViewModel
         {
             var odlg = new Microsoft.Win32.OpenFileDialog();
             odlg.Title = "Select Updated File";
-            odlg.Filter = "odotdata(*.odotdata)|*.odotdata|All(*.*)|*.*";
+            odlg.Filter = "norverioData(*.norverioData)|*.norverioData|All(*.*)|*.*";
             if (odlg.ShowDialog() == true)
             {
                 LoadFile(odlg.FileName);
@@ -149,12 +146,12 @@ namespace RenveLix.ViewModel
                 return;
             }
             string path = paths[0];
-            // The extension is lower-cased, so ".ODOTDATA" passes too. A path with no extension
+            // The check is case-sensitive, as AioUpdate.LoadFile's is. A path with no extension
             // gives "" and is rejected.
-            string extension = Path.GetExtension(path)?.ToLower();
-            if (extension != ".odotdata")
+            string extension = Path.GetExtension(path);
+            if (extension != ".norverioData")
             {
-                StatuMessage = string.Format(AIOStringInfo.ErrUpdateFile, path, ".odotdata");
+                StatuMessage = string.Format(AIOStringInfo.ErrUpdateFile, path, ".norverioData");
                 return;
             }
             LoadFile(path);
@@ -372,7 +369,7 @@ namespace RenveLix.ViewModel
             }
         }
         /// <summary>
-        /// Derived from Filepath, e.g. "D:\\fw\\box.odotdata" gives "box.odotdata". Empty or null
+        /// Derived from Filepath, e.g. "D:\\fw\\box.norverioData" gives "box.norverioData". Empty or null
         /// gives "".
         /// </summary>
         public string FileName

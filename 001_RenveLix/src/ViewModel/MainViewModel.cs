@@ -218,7 +218,8 @@ namespace RenveLix.ViewModel
         }
 
 
-        public AioNodeViewModel CurrentSelected { get; set; }
+        private AioNodeViewModel currentSelected;
+        public AioNodeViewModel CurrentSelected { get { return currentSelected; } set { currentSelected = value; RaisePropertyChanged(() => CurrentSelected); } }
         public ObservableCollection<AioNodeViewModel> ProjectList { get; set; }
         public ObservableCollection<MenuItemBase> TreeMenuItems { get; private set; }
 

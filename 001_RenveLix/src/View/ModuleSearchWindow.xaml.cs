@@ -1,0 +1,18 @@
+using System.Windows;
+using RenveLix.ViewModel;
+using RenveLix.ViewModel.DockingManagerVMModules;
+
+namespace RenveLix.View
+{
+    /// <summary>
+    /// ModuleSearchWindow.xaml 的交互逻辑. Searches a station for the project that opened it.
+    /// </summary>
+    public partial class ModuleSearchWindow : Window
+    {
+        public ModuleSearchWindow(ProjectsManager projectsManager)
+        {
+            InitializeComponent();
+            DataContext = new SearchModuleViewModel(projectsManager);
+        }
+    }
+}
