@@ -1,0 +1,104 @@
+using AioBoxSimulator;
+using CnifLibX;
+using CnifLibX.Tools;
+using RenveLix;
+using RenveLix.Messages;
+using RenveLix.Model;
+using RenveLix.TextInfoResource;
+using RenveLix.ViewModel;
+using Xunit;
+
+namespace AIOBox.Tests;
+
+/// <summary>The program's scan dialog, texts, vendor info, messages and project file (scan on 127.0.0.100).</summary>
+public class ProgramInfrastructureTests
+{
+    [Fact]
+    public void ScanListsTheBoxAndItsLightAndNetworkCommandsReachIt()
+    {
+        using var box = Simulator.Start("127.0.0.100");
+        GloableConfigManager.Instance.BroadcastAddress = "127.0.0.100";
+        var scan = new ScanModuleViewModel { LocalIP = "127.0.0.1" };
+
+        scan.ScanCommand.Execute(null);
+        var info = Assert.Single(scan.ScanInfos);
+        Assert.Equal(("AIO-CB200", "00:1A:2B:3C:4D:5E", "127.0.0.100"), (info.NameString, info.MACString, info.IPString));
+
+        info.LightCommand.Execute(null);
+        Assert.Equal(AIOStringInfo.LightSuccess, scan.StatuMessage);
+
+        info.IPString = "127.0.0.101";
+        info.SubnetString = "255.0.0.0";
+        info.GetwayString = "127.0.0.254";
+        info.ConfigNetCommand.Execute(null);
+        Assert.Equal(AIOStringInfo.ConfigNetSuccess, scan.StatuMessage);
+        Assert.Equal(("127.0.0.101", "255.0.0.0", "127.0.0.254"), (box.NetIP, box.NetSubnet, box.NetGateway));
+
+        info.IPString = "127.0.0.300";
+        Assert.Equal("127.0.0.101", info.IPString);
+    }
+
+    [Fact]
+    public void TextsComeFromTheChosenLanguageElseTheirDefault()
+    {
+        var english = new GloableConfigManager { CurrentLanguage = "en-US" }.LoadLanguageTable();
+
+        Assert.Equal("File", english["MainMenuFile"]);
+        Assert.Equal("文件", MainText.MainMenuFile);
+        Assert.Equal("选项", MainText.MainMenuOption);
+        Assert.Equal("默认", AIOStringInfo.GetStaticSource("NoSuchKey", "默认"));
+        Assert.Equal(new[] { "en-US", "zh-CN" }, GloableConfigManager.Instance.Languages.Select(l => l.Language).OrderBy(l => l));
+    }
+
+    [Fact]
+    public void VendorInfoComesFromItsFileElseTheDefaults()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "vendor-" + Guid.NewGuid() + ".xml");
+        File.WriteAllText(path, "<ProjectBill IsOem=\"true\"><MainInfo><Item Key=\"Company\">Acme</Item></MainInfo><CharInfo/></ProjectBill>");
+        try
+        {
+            ProjectBill.Load(path);
+            Assert.Equal(("Acme", "400-0000-000", true), (CnifResource.Company, CnifResource.Tel, ProjectBill.IsOem));
+
+            ProjectBill.Load(path + ".missing");
+            Assert.Equal(("", false), (CnifResource.Company, ProjectBill.IsOem));
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void NewBoardReachesOnlyTheProjectThatAskedForIt()
+    {
+        object projectA = new(), projectB = new();
+        CommBoardModel gotA = null, gotB = null;
+        new AddNewCommboard(m => gotA = m).Subscribe(projectA);
+        new AddNewCommboard(m => gotB = m).Subscribe(projectB);
+        var board = (CommBoardModel)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CommBoardModel));
+
+        AIOMessage.Send(new AddNewCommboard(board, projectB));
+
+        Assert.Null(gotA);
+        Assert.Same(board, gotB);
+    }
+
+    [Fact]
+    public void ProjectFileKeepsItsBoardsAndModules()
+    {
+        var project = new AioBoxProfile { Name = "AIOBox-Config" };
+        var aioproject = new AioBoxProfileProject { Name = "P1" };
+        var board = new AioBoxProfileProjectCommboard { Name = "B1", ModuleId = "0x00010001", InterfaceType = "网口", IPAddress = "127.0.0.1", Configs = "0401E803" };
+        board.SubModule.Add(new AioBoxProfileProjectCommboardSubModule { Name = "DI", ModuleId = "0x00020001", Configs = "0B00" });
+        aioproject.Commboard.Add(board);
+        project.Project.Add(aioproject);
+
+        string text = XmlSerializeHelper.Serializer(typeof(AioBoxProfile), project).Compress();
+        var back = XmlSerializeHelper.Deserialize<AioBoxProfile>(text.Decompress());
+
+        var backBoard = back.Project.Single().Commboard.Single();
+        Assert.Equal(("B1", "0x00010001", "127.0.0.1", "0401E803"), (backBoard.Name, backBoard.ModuleId, backBoard.IPAddress, backBoard.Configs));
+        Assert.Equal("0B00", backBoard.SubModule.Single().Configs);
+    }
+}
