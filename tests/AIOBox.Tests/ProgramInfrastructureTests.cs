@@ -6,6 +6,8 @@ using RenveLix.Messages;
 using RenveLix.Model;
 using RenveLix.TextInfoResource;
 using RenveLix.ViewModel;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace AIOBox.Tests;
@@ -49,6 +51,25 @@ public class ProgramInfrastructureTests
         Assert.Equal("默认", AIOStringInfo.GetStaticSource("NoSuchKey", "默认"));
         Assert.Equal(new[] { "en-US", "zh-CN" }, GloableConfigManager.Instance.Languages.Select(l => l.Language).OrderBy(l => l));
     }
+
+    [Fact]
+    public void ViewsShowNoFixedChineseAndTheirTextKeysAreInBothLanguages()
+    {
+        var xaml = Directory.GetFiles(Path.Combine(SourceDir(), "../../001_RenveLix/src"), "*.xaml", SearchOption.AllDirectories)
+            .Select(File.ReadAllText).ToList();
+        Assert.DoesNotContain(xaml, text => Regex.IsMatch(text, "=\"[^\"]*\\p{IsCJKUnifiedIdeographs}"));
+        // AccentColorBrush comes from the accent, not from a language file.
+        var keys = xaml.SelectMany(text => Regex.Matches(text, @"\{DynamicResource (\w+)\}").Select(m => m.Groups[1].Value))
+            .Where(key => key != "AccentColorBrush").Distinct().ToList();
+        Assert.NotEmpty(keys);
+        foreach (var language in new[] { "zh-CN", "en-US" })
+        {
+            var table = new GloableConfigManager { CurrentLanguage = language }.LoadLanguageTable();
+            Assert.Empty(keys.Except(table.Keys));
+        }
+    }
+
+    private static string SourceDir([CallerFilePath] string file = null) => Path.GetDirectoryName(file);
 
     [Fact]
     public void VendorInfoComesFromItsFileElseTheDefaults()

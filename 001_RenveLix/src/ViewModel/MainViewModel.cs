@@ -38,6 +38,7 @@ namespace RenveLix.ViewModel
             LoadConfigsFiles();
             Loggger.Info(string.Format(AIOStringInfo.MsgAioStart, TextInfoResource.CnifResource.SoftwareName, FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion));
             SelectChangedCommand = new RelayCommand<RoutedPropertyChangedEventArgs<object>>(this.SelectChanged);
+            SaveProjectCommand = new RelayCommand(SaveProject);
             RegMessages();
         }
 
@@ -241,6 +242,7 @@ namespace RenveLix.ViewModel
         }
 
         public RelayCommand<RoutedPropertyChangedEventArgs<object>> SelectChangedCommand { get; set; }
+        public RelayCommand SaveProjectCommand { get; set; }
         public RelayCommand<DragEventArgs> DropCommand
         {
             get
