@@ -41,7 +41,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                     .ThenBy(item => item.DisplayName, StringComparer.CurrentCulture)
                     .ToList();
                 foreach (var item in items)
-                    PreparePropertyItem?.Invoke(this, new PropertyItemEventArgs(item, selected));
+                    PreparePropertyItem?.Invoke(this, new PropertyItemEventArgs(item));
 
                 foreach (var group in items.GroupBy(item => item.Category ?? string.Empty)
                                            .OrderBy(g => g.Key, StringComparer.CurrentCulture))
@@ -72,7 +72,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         private static FrameworkElement CreateRow(PropertyItem item)
         {
-            var row = new Grid { Margin = new Thickness(0, 1, 0, 1), ToolTip = string.IsNullOrEmpty(item.Description) ? null : item.Description };
+            var row = new Grid { Margin = new Thickness(0, 1, 0, 1) };
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "PropertyName" });
             row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
@@ -111,12 +111,6 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 var check = new CheckBox { VerticalAlignment = VerticalAlignment.Center };
                 check.SetBinding(ToggleButton.IsCheckedProperty, binding);
                 return check;
-            }
-            if (type.IsEnum)
-            {
-                var combo = new ComboBox { ItemsSource = Enum.GetValues(type) };
-                combo.SetBinding(Selector.SelectedItemProperty, binding);
-                return combo;
             }
             var box = new TextBox();
             box.SetBinding(TextBox.TextProperty, binding);

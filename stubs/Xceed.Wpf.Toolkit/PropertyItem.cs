@@ -7,19 +7,15 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 {
     public delegate void PropertyItemEventHandler(object sender, PropertyItemEventArgs e);
 
-    /// <summary>Carries the row being prepared (PreparePropertyItem) and the object it belongs to.</summary>
+    /// <summary>Carries the row being prepared (PreparePropertyItem).</summary>
     public class PropertyItemEventArgs : EventArgs
     {
-        public PropertyItemEventArgs(PropertyItem propertyItem, object item)
+        public PropertyItemEventArgs(PropertyItem propertyItem)
         {
             PropertyItem = propertyItem;
-            Item = item;
         }
 
         public PropertyItem PropertyItem { get; }
-
-        /// <summary>The object whose property the row shows.</summary>
-        public object Item { get; }
     }
 
     /// <summary>One row of the PropertyGrid: one property of the selected object.</summary>
@@ -55,16 +51,6 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         public string Category => PropertyDescriptor.Category;
 
-        public string Description => PropertyDescriptor.Description;
-
-        public Type PropertyType => PropertyDescriptor.PropertyType;
-
         public bool IsReadOnly => PropertyDescriptor.IsReadOnly;
-
-        public object Value
-        {
-            get { return PropertyDescriptor.GetValue(Instance); }
-            set { PropertyDescriptor.SetValue(Instance, value); }
-        }
     }
 }
