@@ -4,8 +4,7 @@ using System.Windows.Media;
 
 namespace MahApps.Metro
 {
-    /// <summary>A named accent; Resources holds "AccentColor" (Color) and "AccentColorBrush"
-    /// (SolidColorBrush).</summary>
+    /// <summary>A named accent; Resources holds "AccentColorBrush" (SolidColorBrush).</summary>
     public class Accent
     {
         public Accent(string name, ResourceDictionary resources)
@@ -24,7 +23,6 @@ namespace MahApps.Metro
             brush.Freeze();
             var resources = new ResourceDictionary
             {
-                ["AccentColor"] = color,
                 ["AccentColorBrush"] = brush,
             };
             return new Accent(name, resources);

@@ -32,11 +32,6 @@ namespace MahApps.Metro
         /// into app.Resources and merges this one, so DynamicResource users update.</summary>
         public static void ChangeAppStyle(Application app, Accent accent)
         {
-            if (app == null)
-                throw new ArgumentNullException(nameof(app));
-            if (accent == null)
-                throw new ArgumentNullException(nameof(accent));
-
             var merged = app.Resources.MergedDictionaries;
             foreach (var old in merged.Where(d => _accents.Any(a => a.Resources == d) || d == accent.Resources).ToList())
                 merged.Remove(old);
