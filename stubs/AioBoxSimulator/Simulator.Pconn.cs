@@ -7,7 +7,6 @@
 using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 
 namespace AioBoxSimulator;
 
@@ -93,7 +92,7 @@ public partial class Simulator
     {
         if (frame.Length < 7 || (frame[0] | frame[1] << 8) + 2 != frame.Length) return null;
         byte command = frame[2];
-        if (PconnCrc(frame.AsSpan(0, frame.Length - 2)) != (frame[^2] | frame[^1] << 8)) return PconnReply(command, 3);
+        if (UpdateFrame.Crc(frame.AsSpan(0, frame.Length - 2)) != (frame[^2] | frame[^1] << 8)) return PconnReply(command, 3);
         byte[] data = frame[5..^2];
         if ((frame[3] | frame[4] << 8) != data.Length) return PconnReply(command, 2);
         byte[] mac = Box.MacBytes;
@@ -103,7 +102,7 @@ public partial class Simulator
             switch (command)
             {
                 case 7: // scan: name(32) MAC IP subnet gateway
-                    return PconnReply(7, 0, [.. PconnText(Box.Board.Name, 32), .. mac,
+                    return PconnReply(7, 0, [.. UpdateFrame.Text(Box.Board.Name, 32), .. mac,
                         .. IPAddress.Parse(NetIP).GetAddressBytes(), .. IPAddress.Parse(NetSubnet).GetAddressBytes(),
                         .. IPAddress.Parse(NetGateway).GetAddressBytes()]);
                 case 9: // light
@@ -117,8 +116,8 @@ public partial class Simulator
                     return PconnReply(8, 0, [.. mac, 0, 0, 1, 0]);
                 case 1: // box info
                     return PconnReply(1, 0, Box.Slots.SelectMany(s => (byte[])[s.Slot, .. BitConverter.GetBytes(s.Id),
-                        .. PconnText(s.Name, 32), .. PconnText(s.HardwareNumber, 16), .. PconnText(s.HardwareVersion, 8),
-                        .. PconnText(s.SoftwareVersion, 8), .. PconnText(s.SoftwareDate, 12),
+                        .. UpdateFrame.Text(s.Name, 32), .. UpdateFrame.Text(s.HardwareNumber, 16), .. UpdateFrame.Text(s.HardwareVersion, 8),
+                        .. UpdateFrame.Text(s.SoftwareVersion, 8), .. UpdateFrame.Text(s.SoftwareDate, 12),
                         .. new[] { s.DiLen, s.DoLen, s.AiLen, s.AoLen, s.PrmLen, s.State }.SelectMany(BitConverter.GetBytes)]).ToArray());
             }
             if (command is < 2 or > 5) return PconnReply(command, 1);
@@ -155,29 +154,7 @@ public partial class Simulator
         int length = 9 + data.Length;
         byte[] body = [(byte)length, (byte)(length >> 8), (byte)error, (byte)(error >> 8), 0, 0,
             command, (byte)data.Length, (byte)(data.Length >> 8), .. data];
-        ushort crc = PconnCrc(body);
+        ushort crc = UpdateFrame.Crc(body);
         return [.. body, (byte)crc, (byte)(crc >> 8)];
-    }
-
-    /// <summary>CRC-16/Modbus.</summary>
-    private static ushort PconnCrc(ReadOnlySpan<byte> data)
-    {
-        ushort crc = 0xFFFF;
-        foreach (byte b in data)
-        {
-            crc ^= b;
-            for (int i = 0; i < 8; i++)
-                crc = (ushort)((crc & 1) != 0 ? crc >> 1 ^ 0xA001 : crc >> 1);
-        }
-        return crc;
-    }
-
-    /// <summary>ASCII text, NUL padded to width.</summary>
-    private static byte[] PconnText(string text, int width)
-    {
-        var bytes = new byte[width];
-        byte[] ascii = Encoding.ASCII.GetBytes(text);
-        Array.Copy(ascii, bytes, Math.Min(width, ascii.Length));
-        return bytes;
     }
 }
