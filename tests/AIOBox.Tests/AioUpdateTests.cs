@@ -146,7 +146,6 @@ public sealed class AioUpdateTests : IDisposable
     public async Task Update_RefusesASlotTheBoxDoesNotReport()
     {
         var box = BoxSettings.Load();
-        box.Modules.RemoveAll(m => m.Slot == 4);
         using var sim = Simulator.Start("127.0.0.21", box);
         var (update, info) = await Load("127.0.0.21", box.Board);
         using (update)

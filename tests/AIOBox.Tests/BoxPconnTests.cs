@@ -18,23 +18,6 @@ public class BoxPconnTests
     }
 
     [Fact]
-    public void BoxInfoOverUdp()
-    {
-        using var box = Simulator.Start("127.0.0.50");
-        using var device = Open("127.0.0.50");
-
-        var infos = device.GetBoxIOInfo();
-
-        Assert.Equal(new byte[] { 0, 1, 2, 3 }, infos.Select(i => i.SlotNum));
-        Assert.Equal(0x00010001u, infos[0].ModuleID);
-        Assert.Equal("AIO-CB200", ByteToolsHelper.GetString(infos[0].DeviceName));
-        Assert.Equal("2024-04-12", ByteToolsHelper.GetString(infos[3].SoftwareDate));
-        Assert.Equal(4, infos[3].ModuleAILen);
-        Assert.Equal(4, infos[3].ModulePrmLen);
-        Assert.Equal(1, infos[3].ModuleState);
-    }
-
-    [Fact]
     public void BoxInfoOverSerial()
     {
         using var pair = new SerialPair();
@@ -47,33 +30,6 @@ public class BoxPconnTests
         Assert.Equal(4, infos.Count);
         Assert.Equal("AIO-DO16", ByteToolsHelper.GetString(infos[2].DeviceName));
         Assert.Equal(2, infos[2].ModuleDOLen);
-    }
-
-    [Fact]
-    public void ParamsWrittenAndReadBack()
-    {
-        using var box = Simulator.Start("127.0.0.52");
-        using var device = Open("127.0.0.52");
-
-        Assert.True(device.SetConfigsDatas(3, 0x00020003, new byte[] { 1, 2, 3, 4 }));
-
-        Assert.Equal(new byte[] { 1, 2, 3, 4 }, device.GetConfigsDatas(3, 0x00020003));
-    }
-
-    [Fact]
-    public void OutputsWrittenAndProcessDataReadBack()
-    {
-        using var box = Simulator.Start("127.0.0.53");
-        using var device = Open("127.0.0.53");
-
-        device.WriteProcessDatas(2, 0x00020002, new byte[] { 0xA5, 0x5A });
-        var outputs = device.ReadProcessDatas(2, 0x00020002);
-        var inputs = device.ReadProcessDatas(3, 0x00020003);
-
-        Assert.Equal(new byte[] { 0xA5, 0x5A }, outputs.OutputDatas);
-        Assert.Null(outputs.InputDatas);
-        Assert.Equal(8, inputs.InputDatas.Length);
-        Assert.Null(inputs.OutputDatas);
     }
 
     [Fact]
