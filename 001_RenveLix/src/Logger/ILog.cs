@@ -2,10 +2,7 @@ using System;
 
 namespace RenveLix
 {
-    /// <summary>
-    /// 日志。Entries go to the day's log file beside the program and to the log panel. The forms
-    /// with a source name that source instead of the calling class's.
-    /// </summary>
+    /// <summary>Entries go to the log panel; a form with a source logs under it, not the calling class.</summary>
     public interface ILog
     {
         void Info(string message);
@@ -22,10 +19,7 @@ namespace RenveLix
 
         void Error(string message, Exception exception);
 
-        /// <summary>
-        /// An error the program cannot work around (for example no device description); exception
-        /// may be null.
-        /// </summary>
+        /// <summary>An error the program cannot work around, e.g. no device description; exception may be null.</summary>
         void FatalError(string message, Exception exception);
     }
 }
