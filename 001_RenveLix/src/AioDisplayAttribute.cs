@@ -2,10 +2,7 @@ using System.ComponentModel;
 
 namespace RenveLix
 {
-    /// <summary>
-    /// 显示名称：a DisplayName given by key and looked up in the current language through
-    /// AIOStringInfo, e.g. [AioDisplay("AIOBoxBase_Name")].
-    /// </summary>
+    /// <summary>A DisplayName looked up by key in the current language, e.g. [AioDisplay("AIOBoxBase_Name")].</summary>
     public class AioDisplayAttribute : DisplayNameAttribute
     {
         public AioDisplayAttribute(string key) : base(key)

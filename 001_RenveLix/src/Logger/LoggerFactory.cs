@@ -6,10 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace RenveLix
 {
-    /// <summary>
-    /// 日志工厂。GetLogger gives the logger of the calling class: its entries carry the class's
-    /// LoggerSource name, or the class name when it has none.
-    /// </summary>
     public static class LoggerFactory
     {
         private static readonly ConcurrentDictionary<string, AioLogger> _loggers = new ConcurrentDictionary<string, AioLogger>();

@@ -2,16 +2,10 @@ using GalaSoft.MvvmLight.Messaging;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 消息收发，over MVVM Light's Messenger.Default. Messages are delivered at once on the
-    /// sender's thread.
-    /// </summary>
+    /// <summary>Over MVVM Light's Messenger.Default: messages are delivered at once on the sender's thread.</summary>
     public static class AIOMessage
     {
-        /// <summary>
-        /// Delivers message to the receivers subscribed for its type. An AddNewCommboard goes only
-        /// to the receiver that subscribed with its Target.
-        /// </summary>
+        /// <summary>An AddNewCommboard goes only to the receiver that subscribed with its Target.</summary>
         public static void Send<T>(T message)
         {
             if (message is AddNewCommboard newBoard)
@@ -22,10 +16,7 @@ namespace RenveLix.Messages
             Messenger.Default.Send(message);
         }
 
-        /// <summary>
-        /// Runs command.Action for every message of the command's own type (e.g. every
-        /// ShowDialogWindowCommand, not other AIOCommand&lt;Window&gt; types) while recipient lives.
-        /// </summary>
+        /// <summary>Only the command's own type reaches it, not other AIOCommand&lt;T&gt; types of the same T.</summary>
         public static void Subscribe<T>(AIOCommand<T> command, object recipient)
         {
             var messageType = command.GetType();

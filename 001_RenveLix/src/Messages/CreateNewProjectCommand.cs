@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 新建工程：the name of the project to create.
-    /// </summary>
+    /// <summary>The name of the project to create.</summary>
     public class CreateNewProjectCommand : AIOCommand<string>
     {
         public CreateNewProjectCommand(Action<string> action) : base(action)

@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 重命名：the object whose name the rename dialog edits.
-    /// </summary>
+    /// <summary>The object whose name the rename dialog edits.</summary>
     public class RenameCommand : AIOCommand<IRenameable>
     {
         public RenameCommand(Action<IRenameable> action) : base(action)

@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 显示模块管理对话框：the view model of the create-module dialog.
-    /// </summary>
+    /// <summary>显示模块管理对话框</summary>
     public class ShowCreateModuleWindowCommand : AIOCommand<RenveLix.View.Dialog.CreateModuleViewModel>
     {
         public ShowCreateModuleWindowCommand(Action<RenveLix.View.Dialog.CreateModuleViewModel> action) : base(action)

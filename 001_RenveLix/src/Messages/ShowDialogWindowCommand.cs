@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 显示对话框：the window for the main window to show as its dialog.
-    /// </summary>
+    /// <summary>A window for the main window to show as its dialog.</summary>
     public class ShowDialogWindowCommand : AIOCommand<System.Windows.Window>
     {
         public ShowDialogWindowCommand(Action<System.Windows.Window> action) : base(action)

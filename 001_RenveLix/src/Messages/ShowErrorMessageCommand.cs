@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 显示错误：the message to show the user.
-    /// </summary>
+    /// <summary>显示错误信息</summary>
     public class ShowErrorMessageCommand : AIOCommand<string>
     {
         public ShowErrorMessageCommand(Action<string> action) : base(action)

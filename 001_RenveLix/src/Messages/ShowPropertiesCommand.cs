@@ -2,9 +2,7 @@ using System;
 
 namespace RenveLix.Messages
 {
-    /// <summary>
-    /// 显示属性：the object the properties window shows.
-    /// </summary>
+    /// <summary>显示属性</summary>
     public class ShowPropertiesCommand : AIOCommand<object>
     {
         public ShowPropertiesCommand(Action<object> action) : base(action)

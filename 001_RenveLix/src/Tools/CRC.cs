@@ -1,13 +1,8 @@
 namespace RenveLix.Tools
 {
-    /// <summary>
-    /// 帧校验，hands on to CnifLibX.Tools.CRC.
-    /// </summary>
     public static class CRC
     {
-        /// <summary>
-        /// CRC-16/Modbus of data, 2 bytes, low byte first.
-        /// </summary>
+        /// <summary>CRC-16/Modbus of data, 2 bytes, low byte first.</summary>
         public static byte[] GetCRC(byte[] data)
         {
             return CnifLibX.Tools.CRC.GetCRC(data);

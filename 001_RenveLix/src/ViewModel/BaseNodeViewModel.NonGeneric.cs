@@ -1,9 +1,6 @@
 namespace RenveLix.ViewModel
 {
-    /// <summary>
-    /// Tree node whose children are any BaseNodeViewModel, for trees that mix node types (the
-    /// update window's box and card nodes, the module list).
-    /// </summary>
+    /// <summary>For trees that mix node types: the update window's box and card nodes, the module list.</summary>
     public class BaseNodeViewModel : BaseNodeViewModel<BaseNodeViewModel>
     {
     }

@@ -7,7 +7,7 @@ using GalaSoft.MvvmLight;
 namespace RenveLix.ViewModel
 {
     /// <summary>
-    /// 日志面板。Every instance receives all log entries written after it was built. Entries are
+    /// Every instance receives all log entries written after it was built. Entries are
     /// added on the SynchronizationContext the instance was built on (the UI thread for the main
     /// window), or at once on the logging thread when there was none.
     /// </summary>
@@ -28,9 +28,6 @@ namespace RenveLix.ViewModel
 
         public ObservableCollection<LogMessage> Messages { get; }
 
-        /// <summary>
-        /// Hands message to every live instance; called by the logger.
-        /// </summary>
         internal static void Publish(LogMessage message)
         {
             var targets = new List<LogMessagesViewModel>();
