@@ -26,32 +26,29 @@ namespace RenveLix.GSDModel
         }
         
         /// <summary>
-        /// 当前界面语言代码，例如 "zh-CN"。Not part of the file: MainViewModel sets it after loading, and
+        /// The UI language, e.g. "zh-CN". Not part of the file: MainViewModel sets it after loading, and
         /// GetTextByTextID looks in the text list of this language first.
         /// </summary>
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         public string Language { get; set; }
         
         /// <summary>
-        /// 按标识号查找通讯板。ModuleIdentNumber is hex text, so "0x00010001" matches 0x00010001.
-        /// Returns null when no device access point has the number.
+        /// ModuleIdentNumber is hex text, so "0x00010001" matches 0x00010001. Returns null when no
+        /// device access point has the number.
         /// </summary>
         public DeviceAccessPointItem FindDeviceAccessPointItem(uint moduleIdentNumber) {
             return ProfileBody?.ApplicationProcess?.DeviceAccessPointList?
                 .FirstOrDefault(m => Convert.ToUInt32(m.ModuleIdentNumber, 16) == moduleIdentNumber);
         }
         
-        /// <summary>
-        /// 按标识号查找 I/O 模块；没有时返回 null。
-        /// </summary>
         public ModuleItem FindModuleItem(uint moduleIdentNumber) {
             return ProfileBody?.ApplicationProcess?.ModuleList?
                 .FirstOrDefault(m => Convert.ToUInt32(m.ModuleIdentNumber, 16) == moduleIdentNumber);
         }
         
         /// <summary>
-        /// 取文本：the text in the list of the current Language when there is one ("zh-CN" also finds
-        /// a list marked "zh"), else the text in the primary language; null when neither has the id.
+        /// The text in the list of the current Language when there is one ("zh-CN" also finds a list
+        /// marked "zh"), else the text in the primary language; null when neither has the id.
         /// </summary>
         public string GetTextByTextID(string textId) {
             ExternalTextListT externalTextList = ProfileBody?.ApplicationProcess?.ExternalTextList;

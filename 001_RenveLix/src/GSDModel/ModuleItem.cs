@@ -68,7 +68,7 @@ namespace RenveLix.GSDModel
         }
         
         /// <summary>
-        /// 多字节数值的字节序：true 为高字节在前。Absent means little-endian.
+        /// 多字节数值的字节序：true 为高字节在前，缺省为低字节在前。
         /// </summary>
         [System.Xml.Serialization.XmlAttributeAttribute()]
         [System.ComponentModel.DefaultValueAttribute(false)]

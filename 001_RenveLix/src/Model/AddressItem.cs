@@ -1,8 +1,8 @@
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 地址映射的一行: where one module's input and output bytes lie in the board's process image.
-    /// Starts are byte offsets, counted over the board and the modules in slot order.
+    /// Where one module's input and output bytes lie in the board's process image. Starts are byte
+    /// offsets, counted over the board and the modules in slot order.
     /// </summary>
     public class AddressItem
     {

@@ -4,9 +4,8 @@ using System.Xml.Serialization;
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 工程文件(.apj)的内容: the projects, their boards and the boards' modules, each with its name,
-    /// module id ("0x" and eight hex digits) and parameter bytes as hex text. MainViewModel writes it
-    /// with XmlSerializer and compresses the text.
+    /// The project file (.apj): each project, board and module with its name, module id ("0x" and eight
+    /// hex digits) and parameter bytes as hex text. MainViewModel serializes it and compresses the text.
     /// </summary>
     [XmlRoot("AioBoxProfile")]
     public class AioBoxProfile
@@ -24,9 +23,6 @@ namespace RenveLix.Model
         public List<AioBoxProfileProject> Project { get; set; } = new List<AioBoxProfileProject>();
     }
 
-    /// <summary>
-    /// 工程文件中的一个工程
-    /// </summary>
     public class AioBoxProfileProject
     {
         [XmlAttribute]
@@ -37,8 +33,7 @@ namespace RenveLix.Model
     }
 
     /// <summary>
-    /// 工程文件中的一块通讯板及其接口设置。InterfaceType is the interface text as chosen
-    /// (AIOStringInfo.SerialPort or AIOStringInfo.Ethernet).
+    /// InterfaceType is the interface text as chosen: AIOStringInfo.SerialPort or AIOStringInfo.Ethernet.
     /// </summary>
     public class AioBoxProfileProjectCommboard
     {
@@ -67,9 +62,6 @@ namespace RenveLix.Model
         public List<AioBoxProfileProjectCommboardSubModule> SubModule { get; set; } = new List<AioBoxProfileProjectCommboardSubModule>();
     }
 
-    /// <summary>
-    /// 工程文件中通讯板上的一个模块
-    /// </summary>
     public class AioBoxProfileProjectCommboardSubModule
     {
         [XmlAttribute]

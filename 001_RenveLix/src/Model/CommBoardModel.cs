@@ -13,8 +13,8 @@ using BoxPconn.Model;
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 通讯板: the board in slot 0 of a box, built from a device access point of the description, and
-    /// the modules in slots 1-4. It owns the AIODevice through which it and its modules reach the
+    /// The board in slot 0 of a box, built from a device access point of the description, and the
+    /// modules in slots 1-4. It owns the AIODevice through which it and its modules reach the
     /// box, over the serial port or the network as SelectInterface says.
     /// </summary>
     public class CommBoardModel : AioBoxbase, IDisposable
@@ -46,15 +46,9 @@ namespace RenveLix.Model
         [Browsable(false)]
         public override AIODevice AIoDevice => _aioDevice;
 
-        /// <summary>
-        /// 描述文件中的通讯板项
-        /// </summary>
         [Browsable(false)]
         public DeviceAccessPointItem DeviceAccessPointItem { get; }
 
-        /// <summary>
-        /// 串口名，例如 "COM3"
-        /// </summary>
         [Browsable(false)]
         public string PortName
         {
@@ -92,8 +86,8 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 功能模块，按槽位顺序。Adding a module or replacing the list raises "Submodules" and
-        /// recomputes the address map.
+        /// In slot order. Adding a module or replacing the list raises "Submodules" and recomputes the
+        /// address map.
         /// </summary>
         [Browsable(false)]
         public ObservableCollection<SubmoduleModel> Submodules
@@ -116,8 +110,8 @@ namespace RenveLix.Model
 
         #region 模块管理
         /// <summary>
-        /// 在下一个槽位添加模块。hexId is the module ID as hex text ("0x00020001"); an ID the
-        /// description does not know throws.
+        /// Adds the module in the next slot. hexId is the module ID as hex text ("0x00020001"); an ID
+        /// the description does not know throws.
         /// </summary>
         public SubmoduleModel AddModule(string hexId)
         {
@@ -130,8 +124,8 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 按列表顺序重新设置模块，槽位从 1 起。An entry whose Guid and ID are those of a module already
-        /// on the board keeps that module and its parameters; other entries get new modules with the
+        /// Sets the modules in list order, slots from 1. An entry whose Guid and ID are those of a module
+        /// already on the board keeps that module and its parameters; other entries get new modules with the
         /// description's defaults. A non-empty DisplayName becomes the module's name. An ID the
         /// description does not know is logged and left out.
         /// </summary>
@@ -183,8 +177,8 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 重新计算地址映射: the board and then each module in slot order take the next input and
-        /// output bytes of the process image. The board's list holds every entry, and each module's
+        /// The board and then each module in slot order take the next input and output bytes of the
+        /// process image. The board's list holds every entry, and each module's
         /// list its own.
         /// </summary>
         private void UpdateAddressItems()
@@ -215,9 +209,6 @@ namespace RenveLix.Model
         #endregion
 
         #region 设备通讯
-        /// <summary>
-        /// 打开端口：串口用 PortName，网口用 IPAddress。
-        /// </summary>
         public void OpenPort()
         {
             _aioDevice.OpenPort(PortName, IPAddress, SelectInterface == AIOStringInfo.SerialPort);
@@ -229,9 +220,8 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 读取盒子信息并比较组态。BoxIoInfoStruct keeps the board's entry. True only when the box's
-        /// board has this board's ID and its modules are exactly the configured ones, slot by slot.
-        /// The port must be open.
+        /// True only when the box's board has this board's ID and its modules are exactly the
+        /// configured ones, slot by slot. BoxIoInfoStruct keeps the board's entry. The port must be open.
         /// </summary>
         public Task<bool> IsDeviceMatchAsync()
         {
@@ -248,9 +238,6 @@ namespace RenveLix.Model
             });
         }
 
-        /// <summary>
-        /// 上传通讯板和全部模块的参数
-        /// </summary>
         public Task UploadAllParamsAsync()
         {
             return Task.Run(() => InOpenedPort(() =>
@@ -262,7 +249,7 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 下载通讯板和全部模块的参数。A set the box refuses throws, and the modules after it are not sent.
+        /// A set the box refuses throws, and the modules after it are not sent.
         /// </summary>
         public Task DownloadAllParamsAsync()
         {

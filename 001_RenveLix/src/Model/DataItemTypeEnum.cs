@@ -21,9 +21,6 @@ namespace RenveLix.Model
 
     public static class EnumTypeHelper
     {
-        /// <summary>
-        /// 数据类型的字节数，例如 Unsigned16 为 2、Float64 为 8。
-        /// </summary>
         public static int GetLength(DataItemTypeEnum dataType)
         {
             switch (dataType)

@@ -7,8 +7,8 @@ using GalaSoft.MvvmLight;
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 过程数据: the input and output data items of a board or module, in process-image order. The
-    /// byte arrays below are the items' bytes joined in that order, as the device sends them.
+    /// The input and output data items of a board or module, in process-image order. The byte arrays
+    /// below are the items' bytes joined in that order, as the device sends them.
     /// </summary>
     public class IoDataModel : ObservableObject
     {
@@ -42,8 +42,8 @@ namespace RenveLix.Model
         public ISO15745Profile Profile => VirtualSubmoduleItemModel.Profile;
 
         /// <summary>
-        /// 输入数据: null when there are no input items. Setting it hands each item its bytes in order;
-        /// a shorter array fills only the leading items.
+        /// Null when there are no input items. Setting it hands each item its bytes in order; a shorter
+        /// array fills only the leading items.
         /// </summary>
         public byte[] InputDatas
         {
@@ -56,7 +56,7 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 输出数据(最近读回的值): null when there are no output items.
+        /// The values last read back; null when there are no output items.
         /// </summary>
         public byte[] OutputDatas
         {
@@ -69,7 +69,7 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// 待下发的输出数据: the edited values (DatasTemp) of the output items; null when there are none.
+        /// The edited values (DatasTemp) still to be sent; null when there are no output items.
         /// </summary>
         public byte[] OutputDatasTemp => Gather(Output, m => m.DatasTemp);
 

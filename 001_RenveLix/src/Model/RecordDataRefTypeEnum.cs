@@ -1,8 +1,8 @@
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 参数字段的数据类型，即描述文件 Ref 的 DataType。BitArea is BitLength bits from BitOffset; the
-    /// others are whole values of their size from ByteOffset.
+    /// The DataType of a Ref in the description. BitArea is BitLength bits from BitOffset; the others
+    /// are whole values of their size from ByteOffset.
     /// </summary>
     public enum RecordDataRefTypeEnum
     {

@@ -7,7 +7,7 @@ using GalaSoft.MvvmLight;
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 参数字段: one field of a parameter record, read from and written into the record's Datas in
+    /// One field of a parameter record, read from and written into the record's Datas in
     /// place. A whole-value field takes its type's size from ByteOffset; a BitArea field is BitLength
     /// bits from BitOffset, counted from the least significant bit of the bytes it spans. Multi-byte
     /// values follow the record's byte order. Values are decimal text, floats in invariant culture.
@@ -17,9 +17,6 @@ namespace RenveLix.Model
         #region 字段
         private readonly RecordDataItemModel _recordDataItem;
         private readonly RefT _ref;
-        /// <summary>
-        /// Bytes the field spans: the type's size, or for BitArea the bytes holding its bits.
-        /// </summary>
         private readonly int _byteLength;
         #endregion
 
@@ -57,14 +54,11 @@ namespace RenveLix.Model
 
         public string DefaultValue => _ref.DefaultValue;
 
-        /// <summary>
-        /// 允许值，例如 "0..7" 或 "1 2 5..10"；为空时不限制。
-        /// </summary>
         public string AllowedValues => _ref.AllowedValues;
 
         /// <summary>
-        /// 参数值. Setting it writes the field into the record's Datas; text that does not parse, does
-        /// not fit the type or is not among AllowedValues throws and leaves the bytes unchanged.
+        /// Setting it writes the field into the record's Datas; text that does not parse, does not fit
+        /// the type or is not among AllowedValues throws and leaves the bytes unchanged.
         /// </summary>
         public string Value
         {
@@ -86,9 +80,6 @@ namespace RenveLix.Model
         private ulong BitMask => BitLength >= 64 ? ulong.MaxValue : (1UL << BitLength) - 1;
         #endregion
 
-        /// <summary>
-        /// 写入默认值；没有默认值时字节保持不变。
-        /// </summary>
         internal void WriteDefaultValue()
         {
             if (!string.IsNullOrEmpty(DefaultValue))
@@ -199,7 +190,7 @@ namespace RenveLix.Model
         }
 
         /// <summary>
-        /// AllowedValues lists single values and ranges "a..b", separated by spaces or commas.
+        /// AllowedValues lists single values and ranges "a..b", separated by spaces or commas: "1 2 5..10".
         /// </summary>
         private bool IsAllowed(string text)
         {

@@ -6,8 +6,7 @@ using BoxPconn;
 namespace RenveLix.Model
 {
     /// <summary>
-    /// 功能模块: an I/O module in slot 1-4 of a communication board. It talks to the device through the
-    /// board's AIODevice, addressed by its slot and module ID.
+    /// An I/O module in slot 1-4; it reaches the device through the board's AIODevice, by slot and module ID.
     /// </summary>
     public class SubmoduleModel : AioBoxbase
     {
@@ -27,15 +26,9 @@ namespace RenveLix.Model
         [Browsable(false)]
         public override AIODevice AIoDevice => _commBoard.AIoDevice;
 
-        /// <summary>
-        /// 描述文件中的模块项
-        /// </summary>
         [Browsable(false)]
         public ModuleItem ModuleItem { get; }
 
-        /// <summary>
-        /// 模块移到另一槽位(模块重新排列时)
-        /// </summary>
         internal void MoveToSlot(byte slotNum)
         {
             SlotNum = slotNum;

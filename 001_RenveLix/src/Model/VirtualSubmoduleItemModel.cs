@@ -6,11 +6,6 @@ using GalaSoft.MvvmLight;
 
 namespace RenveLix.Model
 {
-    /// <summary>
-    /// 原型子模块: the parameter records and process data of one board or module, built from the
-    /// VirtualSubmoduleItem of its description. ConfigDatas is the parameter set exchanged with the
-    /// device: the records' bytes in transfer order.
-    /// </summary>
     public class VirtualSubmoduleItemModel : ObservableObject
     {
         #region 字段
@@ -43,26 +38,20 @@ namespace RenveLix.Model
         #region property
         public AioBoxbase AioBoxbase { get; }
 
-        /// <summary>
-        /// 描述文件中的子模块项，IoDataModel 从中读取过程数据项
-        /// </summary>
         internal VirtualSubmoduleItem VirtualSubmoduleItem => _virtualSubmoduleItem;
 
         public bool IsBigEndian => AioBoxbase.IsBigEndian;
 
         public ISO15745Profile Profile => AioBoxbase.Profile;
 
-        /// <summary>
-        /// 参数记录，按传输顺序
-        /// </summary>
         public List<RecordDataItemModel> RecordDataItems { get; }
 
         public IoDataModel IoData { get; }
 
         /// <summary>
-        /// 全部参数字节: the records' Datas joined in transfer order. Setting it splits the bytes
-        /// back over the records in the same order; a shorter array overwrites only the leading
-        /// bytes and bytes beyond the records' total length are ignored.
+        /// The parameter set exchanged with the device: the records' Datas joined in transfer order.
+        /// Setting it splits the bytes back over the records in the same order; a shorter array
+        /// overwrites only the leading bytes and bytes beyond the records' total length are ignored.
         /// </summary>
         public byte[] ConfigDatas
         {
