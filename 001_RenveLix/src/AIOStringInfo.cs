@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace RenveLix
 {
     /// <summary>
-    /// 界面与日志文本。Each text is looked up by its key in the current language's table on every
-    /// read; the second argument is the built-in Chinese default. Keys are what the language files
-    /// match, so renaming a property must not change its key.
+    /// Each text is looked up by its key in the current language's table on every read; the second
+    /// argument is the built-in Chinese default. Keys are what the language files match, so renaming
+    /// a property must not change its key.
     /// </summary>
     public static class AIOStringInfo
     {
@@ -14,14 +14,10 @@ namespace RenveLix
             new Lazy<IDictionary<string, string>>(() => GloableConfigManager.Instance.LoadLanguageTable());
 
         /// <summary>
-        /// The whole key -> text table of the language chosen at start (a change of language takes
-        /// effect after a restart). The App copies it into Application.Resources.
+        /// The table of the language chosen at start; a change of language takes effect after a restart.
         /// </summary>
         public static IDictionary<string, string> Table => _table.Value;
 
-        /// <summary>
-        /// The table's text for key; without one, defaultValue; without that, the key itself.
-        /// </summary>
         public static string GetStaticSource(string key, string defaultValue = null)
         {
             if (Table.TryGetValue(key, out var value))
@@ -71,7 +67,6 @@ namespace RenveLix
 
         public static string ErrCode => GetStaticSource("ErrCode", "错误码：");
 
-        /// <summary>Format text. {0}: the length expected; {1}: the length received.</summary>
         public static string ErrDataLength => GetStaticSource("ErrDataLength", "数据长度错误：应为{0}字节，实际为{1}字节");
 
         /// <summary>Format text. {0}: the data type; {1}: its bytes per value.</summary>
@@ -90,7 +85,6 @@ namespace RenveLix
 
         public static string ErrModuleStruct => GetStaticSource("ErrModuleStruct", "设备的模块结构与组态不一致");
 
-        /// <summary>Format text. {0}: the longest name allowed.</summary>
         public static string ErrOutofRangeName => GetStaticSource("ErrOutofRangeName", "名称长度不能超过{0}个字符！");
 
         public static string ErrSameProjectName => GetStaticSource("ErrSameProjectName", "工程名称不能相同！");
@@ -135,10 +129,8 @@ namespace RenveLix
 
         public static string MsgConfigNeedStart => GetStaticSource("MsgConfigNeedStart", "语言设置在软件重启后生效");
 
-        /// <summary>Format text. {0}: the board name.</summary>
         public static string MsgCreateModule => GetStaticSource("MsgCreateModule", "已添加通讯板：{0}");
 
-        /// <summary>Format text. {0}: the project name.</summary>
         public static string MsgDeleteProject => GetStaticSource("MsgDeleteProject", "已删除工程：{0}");
 
         public static string MsgDeviceOffOnline => GetStaticSource("MsgDeviceOffOnline", "设备已离线");
@@ -193,7 +185,6 @@ namespace RenveLix
 
         public static string RestartFailure => GetStaticSource("RestartFailure", "重启失败");
 
-        /// <summary>Format text. {0}: the number of devices found.</summary>
         public static string ScanFinish => GetStaticSource("ScanFinish", "扫描完成，共找到{0}个设备");
 
         public static string ScanNoDevice => GetStaticSource("ScanNoDevice", "未找到设备");

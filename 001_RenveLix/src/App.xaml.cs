@@ -10,8 +10,7 @@ using System.Windows.Threading;
 namespace RenveLix
 {
     /// <summary>
-    /// App.xaml 的交互逻辑：启动时加载厂商信息、语言文本和主题色，然后显示主窗口；未处理的异常显示在
-    /// AsyncExceptionWindow中
+    /// App.xaml 的交互逻辑
     /// </summary>
     public partial class App : Application
     {
@@ -54,10 +53,6 @@ namespace RenveLix
             ShowException(e.ExceptionObject as Exception);
         }
 
-        /// <summary>
-        /// Adds the exception to the exception window and shows it, on the UI thread whichever
-        /// thread the exception came from.
-        /// </summary>
         private void ShowException(Exception exception)
         {
             Dispatcher.Invoke(() =>

@@ -7,58 +7,40 @@ using System.Xml.Serialization;
 namespace RenveLix
 {
     /// <summary>
-    /// 全局配置。The settings kept in GloableConfig.xml beside the program. The file is written
-    /// with the defaults when it is missing, and SaveConfig writes the current values back.
+    /// The settings kept in GloableConfig.xml beside the program. The file is written with the
+    /// defaults when it is missing, and SaveConfig writes the current values back.
     /// </summary>
     [XmlRoot("GloableConfig")]
     public class GloableConfigManager
     {
-        /// <summary>
-        /// 配置文件名，在程序目录下。
-        /// </summary>
         public const string ConfigFileName = "GloableConfig.xml";
 
         private static readonly Lazy<GloableConfigManager> _instance = new Lazy<GloableConfigManager>(LoadConfig);
 
         public static GloableConfigManager Instance => _instance.Value;
 
-        /// <summary>
-        /// 设备描述文件名，在 GsdDir 下。
-        /// </summary>
         public string GsdFileName { get; set; } = "AIOBox.gsdx";
 
         /// <summary>
-        /// 厂商信息文件路径; empty when there is none. A relative path is taken from the program
-        /// folder.
+        /// The vendor-info file, empty when there is none; a relative path is taken from the program folder.
         /// </summary>
         public string CnifPath { get; set; } = string.Empty;
 
-        /// <summary>
-        /// 当前语言代码，例如 "zh-CN"。
-        /// </summary>
         public string CurrentLanguage { get; set; } = "zh-CN";
 
-        /// <summary>
-        /// 主题色名称（MahApps accent name）。
-        /// </summary>
         public string Accent { get; set; } = "Blue";
 
         /// <summary>
-        /// 扫描广播地址. The scan dialog sends its scan, light and network commands to this address
-        /// on UDP port 8967.
+        /// The scan dialog sends its scan, light and network commands to this address on UDP port 8967.
         /// </summary>
         public string BroadcastAddress { get; set; } = "255.255.255.255";
 
         /// <summary>
-        /// 设备描述文件目录: the GSD folder of the program, ending in a separator so that a file name
-        /// can be appended.
+        /// Ends in a separator so that a file name can be appended.
         /// </summary>
         [XmlIgnore]
         public string GsdDir => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GSD") + Path.DirectorySeparatorChar;
 
-        /// <summary>
-        /// Names of the files now in GsdDir; a new list on every read, empty without the folder.
-        /// </summary>
         [XmlIgnore]
         public List<string> GsdFiles
         {
@@ -72,15 +54,9 @@ namespace RenveLix
             }
         }
 
-        /// <summary>
-        /// 语言文件目录: the Languages folder of the program, one file per language.
-        /// </summary>
         [XmlIgnore]
         public string LanguageDir => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages") + Path.DirectorySeparatorChar;
 
-        /// <summary>
-        /// The languages that have a file in LanguageDir.
-        /// </summary>
         [XmlIgnore]
         public List<AioLanguage> Languages
         {
@@ -93,8 +69,7 @@ namespace RenveLix
         }
 
         /// <summary>
-        /// The key -> text table of CurrentLanguage's file; empty when no file gives that language,
-        /// so every text falls back to its default.
+        /// Empty when no file gives CurrentLanguage, so every text falls back to its default.
         /// </summary>
         public IDictionary<string, string> LoadLanguageTable()
         {
@@ -110,9 +85,6 @@ namespace RenveLix
             return table;
         }
 
-        /// <summary>
-        /// 保存配置到配置文件。
-        /// </summary>
         public static void SaveConfig()
         {
             WriteConfig(Instance);
@@ -161,9 +133,6 @@ namespace RenveLix
         }
     }
 
-    /// <summary>
-    /// 语言：代码（例如 "zh-CN"）和显示名称。
-    /// </summary>
     public class AioLanguage
     {
         public string Language { get; set; }
@@ -192,9 +161,6 @@ namespace RenveLix
         public List<AioLanguageText> Texts { get; set; } = new List<AioLanguageText>();
     }
 
-    /// <summary>
-    /// One key and its text.
-    /// </summary>
     public class AioLanguageText
     {
         [XmlAttribute]

@@ -3,8 +3,7 @@ using System.Windows;
 namespace RenveLix.Controls
 {
     /// <summary>
-    /// HigherOperationWindow.xaml 的交互逻辑. Asks for a password; the caller reads Password after
-    /// ShowDialog returns true.
+    /// Asks for a password; the caller reads Password after ShowDialog returns true.
     /// </summary>
     public partial class HigherOperationWindow : Window
     {
@@ -14,9 +13,6 @@ namespace RenveLix.Controls
             Loaded += (s, e) => PboxPassword.Focus();
         }
 
-        /// <summary>
-        /// The text typed into the password box.
-        /// </summary>
         public string Password
         {
             get { return PboxPassword.Password; }

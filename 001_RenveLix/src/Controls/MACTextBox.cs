@@ -19,21 +19,12 @@ namespace RenveLix.Controls
             CharacterCasing = CharacterCasing.Upper;
         }
 
-        /// <summary>
-        /// 设置控件前后邻居
-        /// </summary>
-        /// <param name="left"></param>
-        /// <param name="right"></param>
         public void SetNeighbour(MACTextBox left, MACTextBox right)
         {
             lTextBox = left;
             rTextBox = right;
         }
 
-        /// <summary>
-        /// 按键盘
-        /// </summary>
-        /// <param name="e"></param>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
@@ -55,10 +46,6 @@ namespace RenveLix.Controls
             }
         }
 
-        /// <summary>
-        /// 鼠标单击
-        /// </summary>
-        /// <param name="e"></param>
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
             base.OnMouseDown(e);
@@ -70,10 +57,6 @@ namespace RenveLix.Controls
             }
         }
 
-        /// <summary>
-        /// 输入字符时
-        /// </summary>
-        /// <param name="e"></param>
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
         {
             // A separator is never kept; when this box is not empty it moves to the right box with

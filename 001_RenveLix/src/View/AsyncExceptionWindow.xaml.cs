@@ -4,8 +4,8 @@ using System.Windows;
 namespace RenveLix.View
 {
     /// <summary>
-    /// AsyncExceptionWindow.xaml 的交互逻辑. One window lists the exceptions the program caught;
-    /// once it is closed the next GetInstance builds a new, empty one.
+    /// One window lists the exceptions the program caught; once it is closed the next GetInstance
+    /// builds a new, empty one.
     /// </summary>
     public partial class AsyncExceptionWindow : Window
     {
@@ -22,8 +22,7 @@ namespace RenveLix.View
         }
 
         /// <summary>
-        /// Returns the open window, or builds a new one. The window is always built and looked up
-        /// on the application's UI thread, whichever thread asks.
+        /// Built and looked up on the application's UI thread, whichever thread asks.
         /// </summary>
         public static AsyncExceptionWindow GetInstance()
         {
@@ -37,8 +36,7 @@ namespace RenveLix.View
         }
 
         /// <summary>
-        /// Appends the time, message and stack trace of an exception. It may be called from any
-        /// thread; the text is added on the window's own thread.
+        /// May be called from any thread; the text is added on the window's own thread.
         /// </summary>
         public void AddException(Exception exception)
         {

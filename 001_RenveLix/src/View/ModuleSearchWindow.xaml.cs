@@ -5,7 +5,7 @@ using RenveLix.ViewModel.DockingManagerVMModules;
 namespace RenveLix.View
 {
     /// <summary>
-    /// ModuleSearchWindow.xaml 的交互逻辑. Searches a station for the project that opened it.
+    /// ModuleSearchWindow.xaml 的交互逻辑
     /// </summary>
     public partial class ModuleSearchWindow : Window
     {

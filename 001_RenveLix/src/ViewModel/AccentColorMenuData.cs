@@ -6,8 +6,7 @@ using MahApps.Metro;
 namespace RenveLix.ViewModel
 {
     /// <summary>
-    /// 主题色选项：an accent's name and brush, and the command that makes it the application's
-    /// accent.
+    /// 主题色选项
     /// </summary>
     public class AccentColorMenuData
     {

@@ -124,9 +124,6 @@ namespace RenveLix.View.Dialog
 
         public RelayCommand CancelCommand { get; private set; }
 
-        /// <summary>
-        /// Appends a new copy of the chosen catalogue module in the next free slot.
-        /// </summary>
         private void OnAdd()
         {
             if (SelectedCatalogModule == null || Modules.Count >= MaxModuleCount)
@@ -169,9 +166,6 @@ namespace RenveLix.View.Dialog
             }
         }
 
-        /// <summary>
-        /// Slots follow list order and start at 1.
-        /// </summary>
         private void UpdateIndexes()
         {
             for (int i = 0; i < Modules.Count; i++)

@@ -44,8 +44,6 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             _profile = projectsManager.Profile;
             if (_profile != null)
             {
-                // Each entry pairs the display name from the description's text table with its
-                // access point.
                 BoardTypes = _profile.ProfileBody.ApplicationProcess.DeviceAccessPointList
                     .Select(item => new KeyValuePair<string, DeviceAccessPointItem>(
                         _profile.GetTextByTextID(item.ModuleInfo.Name.TextId), item))
@@ -64,7 +62,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
         public List<KeyValuePair<string, DeviceAccessPointItem>> BoardTypes { get; private set; }
 
         /// <summary>
-        /// 当前选择的通讯板类型. Choosing a type also proposes its name as the board name.
+        /// Choosing a type also proposes its name as the board name.
         /// </summary>
         public DeviceAccessPointItem SelectedAccessPoint
         {
@@ -80,9 +78,6 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             }
         }
 
-        /// <summary>
-        /// 可选接口：串口、以太网
-        /// </summary>
         public List<string> Interfaces { get; private set; }
 
         public string SelectInterface
@@ -115,9 +110,6 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             }
         }
 
-        /// <summary>
-        /// 通讯板名称
-        /// </summary>
         public string DisplayName
         {
             get { return _displayName; }
