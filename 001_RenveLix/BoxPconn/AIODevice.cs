@@ -9,15 +9,15 @@ using System.Net.Sockets;
 namespace BoxPconn
 {
     /// <summary>
-    /// 盒子的配置连接：网口(设备 IP 的 UDP 8967)或串口(115200 8N1)。One request gets one reply;
-    /// no reply within a second raises PconnIoException with code 160.
+    /// The box's configuration link, over UDP at the device's IP or over a serial port. One request gets one
+    /// reply; no reply within a second raises PconnIoException with code 160.
     /// </summary>
     /// <remarks>
-    /// 帧格式, all numbers little-endian, the layout ScanModuleViewModel's commands 7-10 use:
-    ///   请求: length(2, every byte before the CRC) | command(1) | data length(2) | data | CRC(2)
-    ///   应答: length(2) | error code(2) | state(2) | command(1) | data length(2) | data | CRC(2)
+    /// Frames, all numbers little-endian, the layout ScanModuleViewModel's commands 7-10 use:
+    ///   request: length(2, every byte before the CRC) | command(1) | data length(2) | data | CRC(2)
+    ///   reply:   length(2) | error code(2) | state(2) | command(1) | data length(2) | data | CRC(2)
     ///   CRC = CnifLibX.Tools.CRC (CRC-16/Modbus, low byte first) over every byte before it.
-    /// 命令 (slot is 1 byte, module id 4 bytes):
+    /// Commands (slot is 1 byte, module id 4 bytes):
     ///   0x01 box info       -> one 93-byte record per slot: slot(1) module id(4) name(32)
     ///                          hardware number(16) hardware version(8) software version(8)
     ///                          software date(12) DI bytes(2) DO bytes(2) AI words(2) AO words(2)
@@ -57,8 +57,7 @@ namespace BoxPconn
         public bool IsOpened => _serialPort != null ? _serialPort.IsOpen : _client != null;
 
         /// <summary>
-        /// 打开串口(isSerial 为 true 时用 portName)或网口(ip)。A port already open is closed first, so
-        /// the same device can be opened again after Dispose.
+        /// A port already open is closed first, so the same device can be opened again after Dispose.
         /// </summary>
         public void OpenPort(string portName, string ip, bool isSerial)
         {
@@ -86,7 +85,7 @@ namespace BoxPconn
         }
 
         /// <summary>
-        /// 读取盒子信息，每个槽位一项，slot 0 为通讯板。
+        /// 读取盒子信息，每个槽位一项，槽位 0 为通讯板。
         /// </summary>
         public List<BoxIOInfoStruct> GetBoxIOInfo()
         {
