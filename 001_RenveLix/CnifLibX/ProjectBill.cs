@@ -6,9 +6,8 @@ using System.Xml.Serialization;
 namespace CnifLibX
 {
     /// <summary>
-    /// 厂商信息。Vendor and product texts read from the vendor-info file that the program names
-    /// (its CnifPath setting). Without a file every lookup gives the caller's default and IsOem is
-    /// false.
+    /// Vendor and product texts read from the vendor-info file that the program names (its CnifPath
+    /// setting). Without a file every lookup gives the caller's default and IsOem is false.
     /// </summary>
     public static class ProjectBill
     {
@@ -53,8 +52,7 @@ namespace CnifLibX
         }
 
         /// <summary>
-        /// 主信息（名称、电话、网址等短文本）：the file's MainInfo value for key, else defaultValue,
-        /// else an empty string.
+        /// Short texts such as the name, phone number and web address.
         /// </summary>
         public static string GetMainInfo(string key, string defaultValue = null)
         {
@@ -62,8 +60,7 @@ namespace CnifLibX
         }
 
         /// <summary>
-        /// 字符信息（介绍、图片路径、提示等长文本）：the file's CharInfo value for key, else
-        /// defaultValue.
+        /// Long texts such as descriptions, image paths and hints.
         /// </summary>
         public static string GetCharInfo(string key, string defaultValue)
         {
@@ -95,9 +92,6 @@ namespace CnifLibX
         public List<ProjectBillItem> CharInfo { get; set; } = new List<ProjectBillItem>();
     }
 
-    /// <summary>
-    /// One key and its text.
-    /// </summary>
     public class ProjectBillItem
     {
         [XmlAttribute]

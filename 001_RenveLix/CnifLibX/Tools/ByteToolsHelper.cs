@@ -4,8 +4,8 @@ using System.Text;
 namespace CnifLibX.Tools
 {
     /// <summary>
-    /// 字节数组工具。The one body of these helpers: RenveLix.Tools.BytesToolsHelper and
-    /// BoxPconn.Tools.ByteToolsHelper hand on to it.
+    /// The one body of these helpers: RenveLix.Tools.BytesToolsHelper and BoxPconn.Tools.ByteToolsHelper
+    /// hand on to it.
     /// </summary>
     public static partial class ByteToolsHelper
     {
@@ -34,8 +34,8 @@ namespace CnifLibX.Tools
         }
 
         /// <summary>
-        /// 从 start 起截取 len 个字节。Past the end of the source the result is shorter, so the last
-        /// block of a split file comes back with just the bytes that remain.
+        /// Past the end of the source the result is shorter, so the last block of a split file comes back
+        /// with just the bytes that remain.
         /// </summary>
         public static byte[] MyByteTakeSpecial(this byte[] source, int start, int len)
         {

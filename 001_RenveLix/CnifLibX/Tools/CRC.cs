@@ -1,13 +1,12 @@
 namespace CnifLibX.Tools
 {
     /// <summary>
-    /// 帧校验。The one body of the frames' CRC: RenveLix.Tools.CRC and BoxPconn hand on to it.
+    /// The one body of the frames' CRC: RenveLix.Tools.CRC hands on to it, BoxPconn calls it.
     /// </summary>
     public static class CRC
     {
         /// <summary>
-        /// CRC-16/Modbus (多项式 0x8005 反射即 0xA001，初值 0xFFFF)，返回 2 字节，低字节在前。
-        /// For example "123456789" gives 0x4B37, returned as {0x37, 0x4B}.
+        /// CRC-16/Modbus, low byte first: "123456789" gives 0x4B37, returned as {0x37, 0x4B}.
         /// </summary>
         public static byte[] GetCRC(byte[] data)
         {

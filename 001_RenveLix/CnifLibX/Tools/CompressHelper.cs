@@ -6,7 +6,7 @@ using System.Text;
 namespace CnifLibX.Tools
 {
     /// <summary>
-    /// 文本压缩。The project file (.apj) holds its XML compressed: UTF-8 bytes, GZip, then Base64.
+    /// The project file (.apj) holds its XML compressed: UTF-8 bytes, GZip, then Base64.
     /// </summary>
     public static class CompressHelper
     {
@@ -27,7 +27,7 @@ namespace CnifLibX.Tools
         }
 
         /// <summary>
-        /// 解压 Compress 得到的文本。Text that is not Base64 or not GZip data throws.
+        /// Text that is not Base64 or not GZip data throws.
         /// </summary>
         public static string Decompress(this string text)
         {

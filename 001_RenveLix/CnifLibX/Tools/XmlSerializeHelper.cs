@@ -4,9 +4,6 @@ using System.Xml.Serialization;
 
 namespace CnifLibX.Tools
 {
-    /// <summary>
-    /// XML 序列化。Objects to XML text and back with XmlSerializer.
-    /// </summary>
     public static class XmlSerializeHelper
     {
         /// <summary>
@@ -22,8 +19,7 @@ namespace CnifLibX.Tools
         }
 
         /// <summary>
-        /// 由 XML 文本反序列化为 T. The encoding named in the XML declaration is ignored, since the
-        /// text is already decoded.
+        /// The encoding named in the XML declaration is ignored, since the text is already decoded.
         /// </summary>
         public static T Deserialize<T>(string xml)
         {
