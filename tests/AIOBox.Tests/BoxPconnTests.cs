@@ -58,13 +58,14 @@ public class BoxPconnTests
     public async Task MalformedReplyGivesPconnException()
     {
         using var fake = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.56"), AIODevice.UdpPort));
-        var answer = Task.Run(() =>
+        // a thread of its own: a busy pool could start it after the device's one-second timeout
+        var answer = Task.Factory.StartNew(() =>
         {
             IPEndPoint from = null;
             fake.Receive(ref from);
             byte[] badCrc = { 9, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0 };
             fake.Send(badCrc, badCrc.Length, from);
-        });
+        }, TaskCreationOptions.LongRunning);
         using var device = Open("127.0.0.56");
 
         Assert.Throws<PconnException>(() => device.GetBoxIOInfo());

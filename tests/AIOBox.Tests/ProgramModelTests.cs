@@ -44,7 +44,11 @@ public class ProgramModelTests
     [Fact]
     public void ShippedDescriptionLoadsWithTheBoxAndItsTexts()
     {
+        // built outside xUnit's context, so entries are added at once rather than posted to it
+        var outer = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
         var panel = new LogMessagesViewModel();
+        SynchronizationContext.SetSynchronizationContext(outer);
 
         var profile = LoadProfile();
 
