@@ -16,8 +16,8 @@ namespace AIOUpdate
     {
         #region ----------------接口函数---------------
         /// <summary>
-        /// This socket is replaced in Open and released in Dispose, so this first instance is only
-        /// used if sending happens before Open.
+        /// This socket is closed and replaced in Open and released in Dispose, so this first
+        /// instance is only used if sending happens before Open.
         /// </summary>
         private UdpClient _client = new UdpClient(new IPEndPoint(IPAddress.Any, 0));
         /// <summary>
@@ -25,6 +25,10 @@ namespace AIOUpdate
         /// the IP.
         /// </summary>
         private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse("192.168.1.100"), 1024);
+        /// <summary>
+        /// Receive writes each datagram's sender here, so _endpoint stays the device's address.
+        /// </summary>
+        private IPEndPoint _sender;
         public SerialPort serialPort { get; set; }
 
         private DownloadDataPacket DownCmd = new DownloadDataPacket();
@@ -1269,10 +1273,10 @@ namespace AIOUpdate
                                     Send(DownCmd.CreateDownloadPacket());
 
                                     UpCmd.DatasIn = new byte[0];
-                                    // This waits with no timeout until any bytes arrive. An
-                                    // unanswered packet therefore blocks here until the token is
-                                    // cancelled, rather than being resent.
-                                    while (!ct.IsCancellationRequested && UpCmd.DatasIn.Length == 0)
+                                    // A packet or reply lost on the way leaves nothing to read, so
+                                    // the wait ends after a second and the packet is resent.
+                                    DateTime sent = DateTime.Now;
+                                    while (!ct.IsCancellationRequested && UpCmd.DatasIn.Length == 0 && (DateTime.Now - sent).TotalMilliseconds < 1000)
                                     {
                                         UpCmd.DatasIn = Receive(200);
 
@@ -1501,7 +1505,7 @@ namespace AIOUpdate
                 // frame.
                 if (_client.Available > 0)
                 {
-                    strdatas = _client.Receive(ref _endpoint);
+                    strdatas = _client.Receive(ref _sender);
                     TempDatasReceive = BytesToolsHelper.MyContat(TempDatasReceive, strdatas);
                 }
 
@@ -1553,7 +1557,7 @@ namespace AIOUpdate
                 //等待接受数据完成
                 if (_client.Available > 0)
                 {
-                    strdatas = _client.Receive(ref _endpoint);
+                    strdatas = _client.Receive(ref _sender);
                     temp = BytesToolsHelper.MyContat(temp, strdatas);
                 }
                 return temp;
@@ -1573,7 +1577,7 @@ namespace AIOUpdate
             if (isSerialPort)
                 serialPort.Read(temp, 0, temp.Length);
             else
-                temp = _client.Receive(ref _endpoint);
+                temp = _client.Receive(ref _sender);
             return temp;
 
         }
@@ -1601,6 +1605,7 @@ namespace AIOUpdate
             }
             else
             {
+                _client?.Close();
                 _client = new UdpClient(new IPEndPoint(IPAddress.Any, 0));
 
                 //通过端口，该类可发送数据到任意 IP 地址
@@ -1625,7 +1630,7 @@ namespace AIOUpdate
             else
                 while (_client.Available > 0)
                 {
-                    _client.Receive(ref _endpoint);
+                    _client.Receive(ref _sender);
 
 
                 }

@@ -20,6 +20,9 @@ public partial class Simulator
     /// <summary>The firmware image received per slot, stored on finish.</summary>
     public ConcurrentDictionary<byte, byte[]> UpdatedImages { get; } = new();
 
+    /// <summary>Download packets still to be lost on the way, as on a lossy link; the host must resend them.</summary>
+    public int LoseDownloadPackets { get; set; }
+
     private UdpClient _updateUdp;
     private SerialPort _updateSerial;
 
@@ -127,6 +130,11 @@ public partial class Simulator
                 case 0x04 when content.Length > 3 && _packets.TryGetValue(content[0], out var packets): // download packet
                     int number = content[1] | content[2] << 8;
                     if (number >= packets.Length) return;
+                    if (box.LoseDownloadPackets > 0)
+                    {
+                        box.LoseDownloadPackets--;
+                        return;
+                    }
                     packets[number] = content[3..];
                     send(UpdateFrame.Build(0x85, content[1], content[2]));
                     break;

@@ -79,13 +79,15 @@ public sealed class AioUpdateTests : IDisposable
     [InlineData("127.0.0.13", 0, false)]
     [InlineData("127.0.0.14", 0, true)]
     [InlineData("127.0.0.15", 2, true)]
-    public async Task Update_SendsTheFileToTheSlot(string address, byte slot, bool changeMac)
+    [InlineData("127.0.0.23", 0, false, 1)]
+    public async Task Update_SendsTheFileToTheSlot(string address, byte slot, bool changeMac, int lostPackets = 0)
     {
         const string newMac = "02-11-22-33-44-55";
         var box = BoxSettings.Load();
         string imageMac = changeMac ? newMac : box.Mac;
         string boxMac = slot == 0 ? imageMac : box.Mac;
         using var sim = Simulator.Start(address, box);
+        sim.LoseDownloadPackets = lostPackets;
         using var update = new AioUpdate();
         update.SetInterface(null, address, false);
         var info = (FieldModuleInformation)await update.LoadFile(NoMessages, WriteFile(box.Slots.First(s => s.Slot == slot), out byte[] file));
