@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml.Serialization;
+using CnifLibX.Tools;
 
 namespace RenveLix
 {
@@ -34,6 +37,14 @@ namespace RenveLix
         /// The scan dialog sends its scan, light and network commands to this address on UDP port 8967.
         /// </summary>
         public string BroadcastAddress { get; set; } = "255.255.255.255";
+
+        /// <summary>
+        /// The online-update window's admin (Ctrl+O x3) and super-admin (Ctrl+D x5) passwords, kept as
+        /// their SHA-256 in hex so that the file does not show them and a new hash here changes them.
+        /// </summary>
+        public string AdminPasswordHash { get; set; } = "C574F256B65200EE6D9618953DA3C41F8C27ADE746DFB7D88F0E9C52909BB1CD";
+
+        public string SuperAdminPasswordHash { get; set; } = "FDE98F75E66787DA78AF308912AD119E64B9C61C789557F1DBB12673D2EF8BF6";
 
         /// <summary>
         /// Ends in a separator so that a file name can be appended.
@@ -83,6 +94,15 @@ namespace RenveLix
                 }
             }
             return table;
+        }
+
+        public static bool IsPassword(string password, string hash)
+        {
+            using (var sha = SHA256.Create())
+            {
+                byte[] digest = sha.ComputeHash(Encoding.UTF8.GetBytes(password ?? string.Empty));
+                return ByteToolsHelper.ByteArrayToHexString(digest).Equals(hash, StringComparison.OrdinalIgnoreCase);
+            }
         }
 
         public static void SaveConfig()

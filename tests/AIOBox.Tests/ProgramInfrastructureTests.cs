@@ -41,6 +41,28 @@ public class ProgramInfrastructureTests
     }
 
     [Fact]
+    public void AdminPasswordIsTheOneWhoseHashTheConfigHolds()
+    {
+        // built without its constructor, whose drop command needs WPF
+        AIoUpdateViewModel UpdateScreen() => (AIoUpdateViewModel)RuntimeHelpers.GetUninitializedObject(typeof(AIoUpdateViewModel));
+        var update = UpdateScreen();
+        update.SetAdmin("norverio");
+        Assert.True(update.IsAdmin);
+
+        string shipped = GloableConfigManager.Instance.AdminPasswordHash;
+        try
+        {
+            GloableConfigManager.Instance.AdminPasswordHash = "D67E2E944994496C8D8EC76EED0CF9F09679448D584B532BEBF941852A37F5ED"; // SHA-256 of "changed"
+            Assert.Throws<Exception>(() => UpdateScreen().SetAdmin("norverio"));
+            UpdateScreen().SetAdmin("changed");
+        }
+        finally
+        {
+            GloableConfigManager.Instance.AdminPasswordHash = shipped;
+        }
+    }
+
+    [Fact]
     public void TextsComeFromTheChosenLanguageElseTheirDefault()
     {
         var english = new GloableConfigManager { CurrentLanguage = "en-US" }.LoadLanguageTable();

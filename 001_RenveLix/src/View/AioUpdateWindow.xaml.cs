@@ -80,7 +80,7 @@ namespace RenveLix.View
                 if (win.ShowDialog() == true)
                 {
                     // Only an exact, case-sensitive match sets OperationType to eUnknown.
-                    if (win.Password.Equals("<SUPER_ADMIN_PASSWORD>"))
+                    if (GloableConfigManager.IsPassword(win.Password, GloableConfigManager.Instance.SuperAdminPasswordHash))
                     {
                         RenveLix.ViewModel.AIoUpdateViewModel vm = this.DataContext as RenveLix.ViewModel.AIoUpdateViewModel;
                         if (vm != null)

@@ -90,12 +90,13 @@ namespace RenveLix.ViewModel
             SetAdmin(Password);
         }
         /// <summary>
-        /// A wrong password throws to the caller rather than setting a status message. Admin mode,
-        /// once set, is never cleared by this class.
+        /// The password is checked against the hash in GloableConfig.xml. A wrong password throws to
+        /// the caller rather than setting a status message. Admin mode, once set, is never cleared
+        /// by this class.
         /// </summary>
         public void SetAdmin(string password)
         {
-            if (password == "norverio")
+            if (GloableConfigManager.IsPassword(password, GloableConfigManager.Instance.AdminPasswordHash))
             {
                 IsAdmin = true;
                 return;
