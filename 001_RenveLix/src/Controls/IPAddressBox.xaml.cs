@@ -78,12 +78,12 @@ namespace RenveLix.Controls
 
             try
             {
-                // Only a value with exactly four dot-separated parts is pushed into the boxes.
-                // Anything else, including an empty string, leaves them unchanged, but TextUpdate
-                // is still raised.
+                // Only a valid address is pushed into the boxes, whose digit typing parses each
+                // part. Anything else, including an empty string or pasted words, leaves them
+                // unchanged, but TextUpdate is still raised.
                 string[] arr = newValue.Split('.');
 
-                if (arr.Length == 4)
+                if (arr.Length == 4 && ValidateIPAddress())
                 {
                     this.ip1.Text = arr[0];
                     this.ip2.Text = arr[1];

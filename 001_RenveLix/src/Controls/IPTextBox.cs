@@ -140,6 +140,7 @@ namespace RenveLix.Controls
                 // A separator is never kept. The previous text is restored, then, if this box is
                 // not empty, focus moves to the right box with its contents selected.
                 this.Text = OldText;
+                e.Handled = true;
 
                 if (rTextBox == null)
                 {
@@ -173,6 +174,8 @@ namespace RenveLix.Controls
             if(Regex.IsMatch(this.Text, @"^0\d+$"))
             {              
                     this.Text = this.Text.Substring(1, this.Text.Length - 1); 
+                    // Setting Text puts the caret at the start; the next digit belongs after these.
+                    this.CaretIndex = this.Text.Length;
             }            
 
             // A three-digit octet moves on to the right box and selects it, so typing continues

@@ -125,10 +125,12 @@ namespace RenveLix.Controls
         protected void OnMacTextChanged(string oldValue, string newValue)
         {
             if (_isInerSet) return;
-            // newValue must split into at least six ':' parts, and any extra parts are ignored.
-            // Each part is padded to two digits, so "0" gives "00", and an empty part leaves its
-            // box empty.
-            var arrs = newValue.Split(':');
+            // newValue must split into at least six parts at the separators MacRegex allows, and
+            // any extra parts are ignored; anything shorter, null included, leaves the boxes as they
+            // are. Each part is padded to two digits, so "0" gives "00", and an empty part leaves
+            // its box empty.
+            var arrs = Regex.Split(newValue ?? string.Empty, @"[/\s:-]");
+            if (arrs.Length < 6) return;
             mac1.Text = string.IsNullOrEmpty(arrs[0]) ? "" : arrs[0].PadLeft(2, '0');
             mac2.Text = string.IsNullOrEmpty(arrs[1]) ? "" : arrs[1].PadLeft(2, '0');
             mac3.Text = string.IsNullOrEmpty(arrs[2]) ? "" : arrs[2].PadLeft(2, '0');
