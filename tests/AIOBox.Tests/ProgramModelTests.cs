@@ -151,6 +151,18 @@ public class ProgramModelTests
     }
 
     [Fact]
+    public void DataItemOfSeveralElementsShowsTheOneItsEditWrites()
+    {
+        var item = Item("Unsigned16", true, 2);
+        item.IsHexDisplay = false;
+
+        item.DatasTempText = "4660";
+
+        Assert.Equal(new byte[] { 0x12, 0x34, 0x00, 0x00 }, item.DatasTemp);
+        Assert.Equal("4660", item.DatasTempText);
+    }
+
+    [Fact]
     public void DataItemRefusesHexLongerThanItsType()
     {
         var item = Item("Unsigned16", false);

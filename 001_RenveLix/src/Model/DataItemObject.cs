@@ -229,9 +229,9 @@ namespace RenveLix.Model
             // reversed. Example: Unsigned16 0x1234 stored as 34 12 shows "0x1234".
             if (IsHexDisplay)
                 return "0x" + CnifLibX.Tools.ByteToolsHelper.ByteArrayToHexString(IsBigEndian ? data : data.Reverse().ToArray());
-            // Decimal text reorders the bytes to host order for BitConverter, which reads only
-            // from the start of the buffer.
-            var bts = IsBigEndian ? data.Reverse().ToArray() : data;
+            // Decimal text shows the first element, the one an edit writes, so only its bytes are
+            // reordered to host order for BitConverter, which reads from the start of the buffer.
+            var bts = IsBigEndian ? data.Take(EnumTypeHelper.GetLength(DataType)).Reverse().ToArray() : data;
             switch (DataType)
             {
                 case DataItemTypeEnum.Integer8:
