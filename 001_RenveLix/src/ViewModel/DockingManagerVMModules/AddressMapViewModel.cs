@@ -15,7 +15,8 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
         public AddressMapViewModel(AioBoxbase aioBoxbase)
         {
             _aioBoxbase = aioBoxbase;
-            _aioBoxbase.PropertyChanged += _aioBoxbase_PropertyChanged;
+            // A weak handler: the box outlives the tree nodes built for it, and must not keep them.
+            PropertyChangedEventManager.AddHandler(_aioBoxbase, _aioBoxbase_PropertyChanged, string.Empty);
         }
 
         /// <summary>

@@ -513,7 +513,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
         /// <summary>
         /// This opens the port and checks that the device matches the configured module structure,
         /// then starts polling. On a mismatch it closes the port and throws ErrModuleStruct.
-        /// Exceptions from opening or matching reach the caller.
+        /// Exceptions from opening or matching also close the port and reach the caller.
         /// </summary>
         public async Task Online()
         {
@@ -558,7 +558,8 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             }
             catch (Exception)
             {
-
+                // The node stays offline, so the port opened above must not stay open.
+                this.CommBoard.ClosePort();
                 throw;
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using GalaSoft.MvvmLight;
 using System.Windows;
 using System.Windows.Controls;
@@ -21,7 +22,9 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
         public SubmoduleViewModel(CommBoardViewModel commBoardNode,SubmoduleModel submodule)
         {
             _submodule = submodule;
-            _submodule.PropertyChanged += Submodule_PropertyChanged;
+            // Weak handlers here and on the board node: the board builds new nodes on every read of
+            // its Children, and the old ones must not be kept alive by the models they watch.
+            PropertyChangedEventManager.AddHandler(_submodule, Submodule_PropertyChanged, string.Empty);
             CommBoardNode = commBoardNode;
             ToolTip = submodule.ModuleInfo.ModuleType;
             // Drawn one point smaller than the parent board node.
@@ -40,7 +43,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             Parameter = new ParameterViewModel(submodule.VirtualSubmoduleItem);
             ProcessImage = new ProcessImageViewModel(submodule.VirtualSubmoduleItem);
             AddressMap = new AddressMapViewModel(submodule);
-            CommBoardNode.PropertyChanged += CommBoardNode_PropertyChanged;
+            PropertyChangedEventManager.AddHandler(CommBoardNode, CommBoardNode_PropertyChanged, string.Empty);
         }
 
         private void CommBoardNode_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -83,7 +86,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                 try
                 {
                     // A port that is already open is used and left open. Otherwise the port is
-                    // opened for this one transfer and then closed.
+                    // opened for this one transfer and then closed, also when it fails.
                     if (CommBoardNode.CommBoard.IsOpened)
                     {
                         SubModuleItem.UploadParams();
@@ -91,8 +94,14 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                     else
                     {
                         CommBoardNode.CommBoard.OpenPort();
-                        SubModuleItem.UploadParams();
-                        CommBoardNode.CommBoard.ClosePort();
+                        try
+                        {
+                            SubModuleItem.UploadParams();
+                        }
+                        finally
+                        {
+                            CommBoardNode.CommBoard.ClosePort();
+                        }
                     }
                     LoggerFactory.GetLogger().Info(NodeName, string.Format(AIOStringInfo.MsgUploadModuleConfigSuccess, NodeName));
                 }
@@ -106,16 +115,26 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             {
                 try
                 {
+                    bool accepted;
                     if (CommBoardNode.CommBoard.IsOpened)
                     {
-                        SubModuleItem.DownloadParams();
+                        accepted = SubModuleItem.DownloadParams();
                     }
                     else
                     {
                         CommBoardNode.CommBoard.OpenPort();
-                        SubModuleItem.DownloadParams();
-                        CommBoardNode.CommBoard.ClosePort();
+                        try
+                        {
+                            accepted = SubModuleItem.DownloadParams();
+                        }
+                        finally
+                        {
+                            CommBoardNode.CommBoard.ClosePort();
+                        }
                     }
+                    // A set the box refuses is a failure, as for the whole board.
+                    if (!accepted)
+                        throw new Exception(string.Format("[{0}]参数下载失败！", SubModuleItem.DisplayName));
                     LoggerFactory.GetLogger().Info(NodeName, string.Format(AIOStringInfo.MsgDownloadModuleConfigSuccess, NodeName));
                 }
                 catch (Exception exp)
