@@ -77,10 +77,20 @@ namespace RenveLix.ViewModel
                             // existing name is not copied.
                             if (!GsdFiles.Contains(fileName))
                             {
-                                // GsdDir is joined by plain concatenation, so it must end with a
-                                // path separator.
-                                File.Copy(file, GloableConfigManager.Instance.GsdDir + fileName);
-                                GsdFiles.Add(fileName);
+                                // A file that cannot be copied, such as a folder or a name already in
+                                // the directory, is logged, and the others are still copied.
+                                try
+                                {
+                                    // GsdDir is joined by plain concatenation, so it must end with a
+                                    // path separator.
+                                    File.Copy(file, GloableConfigManager.Instance.GsdDir + fileName);
+                                    // The view shows the list, so it changes on the UI thread.
+                                    Application.Current.Dispatcher.Invoke(() => GsdFiles.Add(fileName));
+                                }
+                                catch (Exception ex)
+                                {
+                                    LoggerFactory.GetLogger().Error(ex.Message, ex);
+                                }
                             }
                         }
                     });
