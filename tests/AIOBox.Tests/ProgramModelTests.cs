@@ -97,6 +97,23 @@ public class ProgramModelTests
     }
 
     [Fact]
+    public async Task SearchReadsTheBoxAndReleasesThePortAlsoWhenNoBoxAnswers()
+    {
+        using var box = Simulator.Start("127.0.0.93");
+        // built without its constructor, whose project manager needs WPF
+        var search = (SearchModuleViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SearchModuleViewModel));
+        var device = new AIODevice();
+        typeof(SearchModuleViewModel).GetField("IODevice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, device);
+        search.SelectInterface = AIOStringInfo.Ethernet;
+        search.DeviceIP = "127.0.0.93";
+
+        Assert.Equal(BoardId, (await search.ReadInfoAsync())[0].ModuleID);
+        search.DeviceIP = "127.0.0.94";
+        await Assert.ThrowsAsync<PconnIoException>(search.ReadInfoAsync);
+        Assert.False(device.IsOpened);
+    }
+
+    [Fact]
     public void ProcessDataComesUpAndEditedOutputsGoDown()
     {
         using var box = Simulator.Start("127.0.0.92");

@@ -147,7 +147,7 @@ namespace RenveLix.ViewModel
                 else
                 {
                     // Reached when the search returned entries but none of them is in slot 0.
-                    throw new Exception("没有找到通讯板！");
+                    MessageBox.Show("没有找到通讯板！");
                 }
             }
         }
@@ -222,17 +222,22 @@ namespace RenveLix.ViewModel
         }
 
         /// <summary>
-        /// Open, read and dispose run in that order on one worker thread. The last OpenPort
-        /// argument is true for serial and false for network.
+        /// Open, read and dispose run in that order on one worker thread; a failed read disposes
+        /// too. The last OpenPort argument is true for serial and false for network.
         /// </summary>
         public Task<List<BoxIOInfoStruct>> ReadInfoAsync()
         {
             return Task<List<BoxIOInfoStruct>>.Factory.StartNew(() =>
             {
                 IODevice.OpenPort(PortName, this.DeviceIP, SelectInterface == AIOStringInfo.SerialPort);
-                var result = IODevice.GetBoxIOInfo();
-                IODevice.Dispose();
-                return result;
+                try
+                {
+                    return IODevice.GetBoxIOInfo();
+                }
+                finally
+                {
+                    IODevice.Dispose();
+                }
             });
         }
 
