@@ -234,7 +234,6 @@ namespace RenveLix.ViewModel
                     catch (Exception ex)
                     {
                         StatuMessage = ex.ToString();
-                        _client.Close();
                         return;
                     }
                 }
@@ -244,11 +243,14 @@ namespace RenveLix.ViewModel
                     StatuMessage = String.Format(AIOStringInfo.ScanFinish, count);
                 else
                     StatuMessage = AIOStringInfo.ScanNoDevice;
-                _client.Close();
             }
             catch (Exception ex)
             {
                 StatuMessage = ex.ToString();
+            }
+            finally
+            {
+                _client?.Close();
             }
         }
     }
@@ -279,7 +281,8 @@ namespace RenveLix.ViewModel
             _scanModuleViewModel = scanModuleViewModel;
         }
 
-        private UdpClient _client = new UdpClient(new IPEndPoint(IPAddress.Any, 0));
+        // Each command binds its own socket and closes it when done.
+        private UdpClient _client;
         private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
         private byte[] LightCommandBytesHeard = { 11, 0, 9, 6, 0 };
         private byte[] LightCommandBytes = new byte[0];
@@ -337,7 +340,7 @@ namespace RenveLix.ViewModel
                 {
                     _scanModuleViewModel.StatuMessage = AIOStringInfo.LightFail;
                 }
-                else if (6 < response.Length && response.Length < 17)
+                else if (6 <= response.Length && response.Length < 17)
                 {
                     _scanModuleViewModel.StatuMessage = AIOStringInfo.LightFail + AIOStringInfo.ErrCode
                         + response[4].ToString("X2") + response[5].ToString("X2");
@@ -348,11 +351,14 @@ namespace RenveLix.ViewModel
                         + response[5].ToString("X2") + response[6].ToString("X2") + " " + AIOStringInfo.ExecutionState
                         + response[15].ToString("X2") + response[16].ToString("X2");
                 }
-                _client.Close();
             }
             catch (Exception ex)
             {
                 _scanModuleViewModel.StatuMessage = ex.ToString();
+            }
+            finally
+            {
+                _client?.Close();
             }
         }
 
@@ -439,7 +445,7 @@ namespace RenveLix.ViewModel
                         {
                             _scanModuleViewModel.StatuMessage = AIOStringInfo.RestartFailure;
                         }
-                        else if (6 < response.Length && response.Length < 16)
+                        else if (6 <= response.Length && response.Length < 17)
                         {
                             _scanModuleViewModel.StatuMessage = AIOStringInfo.RestartFailure + AIOStringInfo.ErrCode
                                                                 + response[4].ToString("X2") + response[5].ToString("X2");
@@ -464,7 +470,7 @@ namespace RenveLix.ViewModel
                 {
                     _scanModuleViewModel.StatuMessage = AIOStringInfo.ConfigNetFail;
                 }
-                else if (6 < response.Length && response.Length < 17)
+                else if (6 <= response.Length && response.Length < 17)
                 {
                     _scanModuleViewModel.StatuMessage = AIOStringInfo.ConfigNetFail + AIOStringInfo.ErrCode
                         + response[4].ToString("X2") + response[5].ToString("X2");
@@ -475,11 +481,14 @@ namespace RenveLix.ViewModel
                         + response[5].ToString("X2") + response[6].ToString("X2") + " " + AIOStringInfo.ExecutionState
                         + response[15].ToString("X2") + response[16].ToString("X2");
                 }
-                _client.Close();
             }
             catch (Exception ex)
             {
                 _scanModuleViewModel.StatuMessage = ex.ToString();
+            }
+            finally
+            {
+                _client?.Close();
             }
         }
         ScanModuleViewModel _scanModuleViewModel;
