@@ -352,6 +352,8 @@ namespace RenveLix.ViewModel
             }
             catch (Exception ex)
             {
+                // What did load stays open, but Save must not write it over the file it came from.
+                this.projectFilepath = string.Empty;
                 Loggger.Error(ex.Message, ex);
             }
         }

@@ -63,10 +63,10 @@ namespace RenveLix.ViewModel
         {
             get
             {
-                // Current is divided by the range width without subtracting MinValue: Min 0, Max
-                // 200, Current 50 gives "25.0%". Equal bounds make the float division yield
-                // infinity or NaN, not an exception.
-                return (Current / (MaxValue - MinValue) * 100).ToString("#0.0") + "%";
+                // Current's distance from MinValue over the range width: Min 0, Max 200, Current 50
+                // gives "25.0%". Equal bounds make the float division yield infinity or NaN, not an
+                // exception.
+                return ((Current - MinValue) / (MaxValue - MinValue) * 100).ToString("#0.0") + "%";
             }
         }
     }

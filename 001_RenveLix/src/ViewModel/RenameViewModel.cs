@@ -2,6 +2,7 @@ using System;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using CnifLibX;
+using RenveLix.Messages;
 
 namespace RenveLix.ViewModel
 {
@@ -85,15 +86,16 @@ namespace RenveLix.ViewModel
 
         private void OKClick()
         {
-            // DialogResult becomes true only after the rename step returns. An exception leaves it
-            // as it was.
+            // DialogResult becomes true only after the rename step returns. An exception is shown
+            // and leaves it as it was.
             try
             {
                 SetNewName(NewName);
                 DialogResult = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                AIOMessage.Send(new ShowErrorMessageCommand(ex.Message));
             }
         }
 
