@@ -117,8 +117,9 @@ namespace RenveLix.Controls
         {           
             if(e.Text != "." && e.Text != "。")
             {
-                // Digits pass on unhandled to OnTextInput, which clamps and trims the result.
-                if (Regex.IsMatch(e.Text, @"\d"))
+                // Digits pass on unhandled to OnTextInput, which clamps and trims the result. Only
+                // ASCII ones: its parse cannot read the full-width digits an IME may type.
+                if (Regex.IsMatch(e.Text, @"^[0-9]+$"))
                 {
                     OldTextM = this.Text;
                     return;
