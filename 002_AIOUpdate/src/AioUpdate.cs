@@ -893,15 +893,15 @@ namespace AIOUpdate
                     // rest is split into 1024-byte packets, rounding up. For example, a 2080-byte
                     // file gives (2080 - 32) / 1024 = 2 packets exactly, while a 2081-byte file
                     // leaves a remainder and so gives 3.
-                    if (((FileBytes.Length - 32) % 1024) == 0)
+                    if (((FileBytes.Length - PacketFrame.HeadLength) % PacketFrame.PacketLength) == 0)
                     {
 
-                        DLength = (FileBytes.Length - 32) / 1024;
+                        DLength = (FileBytes.Length - PacketFrame.HeadLength) / PacketFrame.PacketLength;
                     }
                     else
                     {
 
-                        DLength = (FileBytes.Length - 32) / 1024 + 1;
+                        DLength = (FileBytes.Length - PacketFrame.HeadLength) / PacketFrame.PacketLength + 1;
                     }
 
                     // The MAC is parsed once from the file info before the loop, even when

@@ -33,13 +33,13 @@ public class BoxPconnTests
     }
 
     [Fact]
-    public void NoBoxGivesCode160()
+    public void NoBoxGivesTimeout()
     {
         using var device = Open("127.0.0.54");
 
         var ex = Assert.Throws<PconnIoException>(() => device.GetBoxIOInfo());
 
-        Assert.Equal(160, (int)ex.ExceptionCode);
+        Assert.Equal(PconnExceptionCode.Timeout, ex.ExceptionCode);
     }
 
     [Fact]
@@ -48,10 +48,10 @@ public class BoxPconnTests
         using var box = Simulator.Start("127.0.0.55");
         using var device = Open("127.0.0.55");
 
-        // slot 1 holds module 0x00020001, so the box answers error 4
+        // slot 1 holds module 0x00020001, so the box answers a module mismatch
         var ex = Assert.Throws<PconnIoException>(() => device.GetConfigsDatas(1, 0x00020002));
 
-        Assert.Equal(4, (int)ex.ExceptionCode);
+        Assert.Equal(PconnExceptionCode.ModuleMismatch, ex.ExceptionCode);
     }
 
     [Fact]

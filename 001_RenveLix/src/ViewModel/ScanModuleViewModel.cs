@@ -1,4 +1,5 @@
 using RenveLix.Tools;
+using BoxPconn;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using System;
@@ -161,11 +162,11 @@ namespace RenveLix.ViewModel
         }
 
         private UdpClient _client;
-        private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+        private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
         private byte[] ScanCommandBytes = { 5, 0, 7, 0, 0 };
         private void OnScanCommand()
         {
-            _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+            _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
             try
             {
                 if (LocalIP == null)
@@ -283,7 +284,7 @@ namespace RenveLix.ViewModel
 
         // Each command binds its own socket and closes it when done.
         private UdpClient _client;
-        private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+        private IPEndPoint _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
         private byte[] LightCommandBytesHeard = { 11, 0, 9, 6, 0 };
         private byte[] LightCommandBytes = new byte[0];
         private byte[] LightCommandResBytesHeard = { 17, 0, 0, 0, 0, 0, 9, 8, 0 };
@@ -317,7 +318,7 @@ namespace RenveLix.ViewModel
                 // The command is bound to the adapter chosen for the scan, so it leaves on the
                 // same network the module answered on. Port 0 lets the system pick a free port.
                 _client = new UdpClient(new IPEndPoint(IPAddress.Parse(_scanModuleViewModel.LocalIP), 0));
-                _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+                _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
                 _client.Send(LightCommandBytes, LightCommandBytes.Length, _endpoint);
                 var dt = DateTime.Now;
                 var ts = DateTime.Now - dt;
@@ -396,7 +397,7 @@ namespace RenveLix.ViewModel
                 ResetCommandResBytes = BytesToolsHelper.MyContat(ResetCommandResBytes, new byte[] { 0, 0 });
                 ResetCommandResBytes = BytesToolsHelper.MyContat(ResetCommandResBytes, CRC.GetCRC(ResetCommandResBytes));
                 _client = new UdpClient(new IPEndPoint(IPAddress.Parse(_scanModuleViewModel.LocalIP), 0));
-                _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+                _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
                 _client.Send(ConfigNettCommandBytes, ConfigNettCommandBytes.Length, _endpoint);
                 var dt = DateTime.Now;
                 var ts = DateTime.Now - dt;
@@ -421,7 +422,7 @@ namespace RenveLix.ViewModel
                         _scanModuleViewModel.StatuMessage = AIOStringInfo.ConfigNetSuccess;
                         // Receive has replaced the endpoint with the module's address. The restart
                         // is broadcast like every other command.
-                        _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), 8967);
+                        _endpoint = new IPEndPoint(IPAddress.Parse(GloableConfigManager.Instance.BroadcastAddress), AIODevice.UdpPort);
                         _client.Send(ResetCommandBytes, ResetCommandBytes.Length, _endpoint);
                         dt = DateTime.Now;
                         // A zero span makes the wait loop run at least its first check.

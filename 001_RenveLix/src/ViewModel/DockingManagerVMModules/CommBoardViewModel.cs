@@ -117,9 +117,9 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                         }
                         catch (PconnIoException ex)
                         {
-                            // Code 224 is logged as a device restart and 160 as a timeout, and any
-                            // other code is logged as an error. Every case goes offline.
-                            if ((int)ex.ExceptionCode == 224)
+                            // DeviceRestarted is logged as a device restart and Timeout as a timeout,
+                            // and any other code is logged as an error. Every case goes offline.
+                            if (ex.ExceptionCode == PconnExceptionCode.DeviceRestarted)
                             {
                                 Logger.Warning(CommBoard.DisplayName, AIOStringInfo.MsgDeviceRestartOffline);
                                 Offline();
@@ -127,9 +127,9 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                                 _showedOnline = false;
                                 return;
                             }
-                            switch ((int)ex.ExceptionCode)
+                            switch (ex.ExceptionCode)
                             {
-                                case 160:
+                                case PconnExceptionCode.Timeout:
                                     Logger.Warning(CommBoard.DisplayName, AIOStringInfo.MsgDeviceTimeout);
                                     Offline();
                                     Interlocked.Exchange(ref _inTimer, 0);
@@ -169,7 +169,7 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                             }
                             catch (PconnIoException ex)
                             {
-                                if ((int)ex.ExceptionCode == 224)
+                                if (ex.ExceptionCode == PconnExceptionCode.DeviceRestarted)
                                 {
                                     Logger.Warning(c.DisplayName, AIOStringInfo.MsgDeviceRestartOffline);
                                     Offline();
@@ -177,9 +177,9 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
                                     _showedOnline = false;
                                     return;
                                 }
-                                switch ((int)ex.ExceptionCode)
+                                switch (ex.ExceptionCode)
                                 {
-                                    case 160:
+                                    case PconnExceptionCode.Timeout:
                                         Logger.Warning(c.DisplayName, AIOStringInfo.MsgDeviceTimeout);
                                         Offline();
                                         Interlocked.Exchange(ref _inTimer, 0);
@@ -253,8 +253,8 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
         }
 
         /// <summary>
-        /// Unlike the timer, only codes 224 and 160 go offline here. Other codes and exceptions are
-        /// logged, and the node stays online.
+        /// Unlike the timer, only DeviceRestarted and Timeout go offline here. Other codes and
+        /// exceptions are logged, and the node stays online.
         /// </summary>
         private void ProcessAction(Action action)
         {
@@ -265,17 +265,17 @@ namespace RenveLix.ViewModel.DockingManagerVMModules
             catch (PconnIoException ex)
             {
 
-                if ((int)ex.ExceptionCode == 224)
+                if (ex.ExceptionCode == PconnExceptionCode.DeviceRestarted)
                 {
                     Logger.Warning(NodeName, AIOStringInfo.MsgDeviceRestartOffline);
                     Offline();
                     Interlocked.Exchange(ref _inTimer, 0);
                     return;
                 }
-                switch ((int)ex.ExceptionCode)
+                switch (ex.ExceptionCode)
                 {
 
-                    case 160:
+                    case PconnExceptionCode.Timeout:
                         Logger.Warning(NodeName, AIOStringInfo.MsgDeviceTimeout);
                         Offline();
                         Interlocked.Exchange(ref _inTimer, 0);
