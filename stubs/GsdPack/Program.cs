@@ -33,8 +33,8 @@ byte[] key = new byte[32]; // the key exactly as LoadConfigsFiles has it
 int[] keyint = BinToInt(key);
 using var aes = Aes.Create();
 using var packed = new MemoryStream();
-int num = (plain.Length + 1023) / 1024;
-for (int i = 1; i <= num; i++)
+int blockCount = (plain.Length + 1023) / 1024;
+for (int i = 1; i <= blockCount; i++)
 {
     if (i > 1)
     {
@@ -49,7 +49,7 @@ for (int i = 1; i <= num; i++)
 
 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(output)));
 File.WriteAllBytes(output, packed.ToArray());
-Console.WriteLine($"{input}: {text.Length} bytes of gb2312 text -> {output}: {packed.Length} bytes in {num} blocks");
+Console.WriteLine($"{input}: {text.Length} bytes of gb2312 text -> {output}: {packed.Length} bytes in {blockCount} blocks");
 
 // The key's 256 bits, most significant bit of byte 0 first.
 static int[] BinToInt(byte[] bin)

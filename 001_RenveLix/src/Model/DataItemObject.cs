@@ -224,7 +224,7 @@ namespace RenveLix.Model
 
         private string GetText(byte[] data)
         {
-            var hex = "";
+            var format = "";
             // Hex text always shows the most significant byte first, so little-endian data is
             // reversed. Example: Unsigned16 0x1234 stored as 34 12 shows "0x1234".
             if (IsHexDisplay)
@@ -235,22 +235,22 @@ namespace RenveLix.Model
             switch (DataType)
             {
                 case DataItemTypeEnum.Integer8:
-                    return ((sbyte) bts[0]).ToString(hex);
+                    return ((sbyte) bts[0]).ToString(format);
                 case DataItemTypeEnum.Integer16:
 
-                    return BitConverter.ToInt16(bts, 0).ToString(hex);
+                    return BitConverter.ToInt16(bts, 0).ToString(format);
                 case DataItemTypeEnum.Integer32:
-                    return BitConverter.ToInt32(bts, 0).ToString(hex);
+                    return BitConverter.ToInt32(bts, 0).ToString(format);
                 case DataItemTypeEnum.Integer64:
-                    return BitConverter.ToInt64(bts, 0).ToString(hex);
+                    return BitConverter.ToInt64(bts, 0).ToString(format);
                 case DataItemTypeEnum.Unsigned8:
-                    return Convert.ToByte(bts[0]).ToString(hex);
+                    return Convert.ToByte(bts[0]).ToString(format);
                 case DataItemTypeEnum.Unsigned16:
-                    return BitConverter.ToUInt16(bts, 0).ToString(hex);
+                    return BitConverter.ToUInt16(bts, 0).ToString(format);
                 case DataItemTypeEnum.Unsigned32:
-                    return BitConverter.ToUInt32(bts, 0).ToString(hex);
+                    return BitConverter.ToUInt32(bts, 0).ToString(format);
                 case DataItemTypeEnum.Unsigned64:
-                    return BitConverter.ToUInt64(bts, 0).ToString(hex);
+                    return BitConverter.ToUInt64(bts, 0).ToString(format);
                 case DataItemTypeEnum.Float32:
                     return BitConverter.ToSingle(bts, 0).ToString(CultureInfo.InvariantCulture);
                 case DataItemTypeEnum.Float64:

@@ -185,18 +185,18 @@ namespace RenveLix.ViewModel
                 // type applies without reconnecting. The last argument is true only for the serial
                 // type.
                 _update.SetInterface(PortName, DeviceIP, PortType == AIOStringInfo.SerialPort);
-                var bob = await _update.GetDeviceParam(updateProgress, cancellationToken);
+                var modules = await _update.GetDeviceParam(updateProgress, cancellationToken);
                 // A null result is reported as stopped, not as an error.
-                if (bob != null)
+                if (modules != null)
                 {
                     Progress.Current = 1;
                     // Slot 0 is the box and becomes the root. The other slots become its children.
                     // With no slot-0 entry the tree stays empty even if cards were returned.
-                    var boxes = from m in bob where m.SlotNumber == 0 select m;
+                    var boxes = from m in modules where m.SlotNumber == 0 select m;
                     if (boxes.Any())
                     {
                         var node = new UpdateTreeNode(boxes.FirstOrDefault()) { IsExpanded = true };
-                        var cards = from m in bob where m.SlotNumber != 0 select m;
+                        var cards = from m in modules where m.SlotNumber != 0 select m;
                         foreach (var m in cards)
                         {
                             node.Children.Add(new UpdateTreeNode(m));

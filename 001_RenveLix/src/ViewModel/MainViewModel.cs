@@ -36,7 +36,7 @@ namespace RenveLix.ViewModel
             InitMenuItem();
 
             LoadConfigsFiles();
-            Loggger.Info(string.Format(AIOStringInfo.MsgAioStart, TextInfoResource.CnifResource.SoftwareName, FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion));
+            Logger.Info(string.Format(AIOStringInfo.MsgAioStart, TextInfoResource.CnifResource.SoftwareName, FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion));
             SelectChangedCommand = new RelayCommand<RoutedPropertyChangedEventArgs<object>>(this.SelectChanged);
             SaveProjectCommand = new RelayCommand(SaveProject);
             RegMessages();
@@ -53,10 +53,10 @@ namespace RenveLix.ViewModel
         private void LoadConfigsFiles()
         {
             string path = GloableConfigManager.Instance.GsdDir + GloableConfigManager.Instance.GsdFileName;
-            Loggger.Info("Load:" + path);
+            Logger.Info("Load:" + path);
             if (!File.Exists(path))
             {
-                Loggger.FatalError(string.Format(AIOStringInfo.ErrCanNotLoadGsdFile, path), null);
+                Logger.FatalError(string.Format(AIOStringInfo.ErrCanNotLoadGsdFile, path), null);
                 return;
             }
             try
@@ -74,9 +74,9 @@ namespace RenveLix.ViewModel
                 fs.Read(bytes, 0, bytes.Length);
                 fs.Close();
 
-                int num = bytes.Length % 1024 == 0 ? bytes.Length / 1024 : bytes.Length / 1024 + 1;
+                int blockCount = bytes.Length % 1024 == 0 ? bytes.Length / 1024 : bytes.Length / 1024 + 1;
                 byte[] commonData = new byte[0];
-                for (int i = 1; i <= num; i++)
+                for (int i = 1; i <= blockCount; i++)
                 {
                     sourceData = bytes.MyByteTakeSpecial((i - 1) * 1024, 1024);
                     if (i == 1)
@@ -103,7 +103,7 @@ namespace RenveLix.ViewModel
             {
                 path = null;
                 profile = null;
-                Loggger.FatalError(AIOStringInfo.ErrLoadGsdFileError, ex);
+                Logger.FatalError(AIOStringInfo.ErrLoadGsdFileError, ex);
             }
         }
 
@@ -225,7 +225,7 @@ namespace RenveLix.ViewModel
         public ObservableCollection<MenuItemBase> TreeMenuItems { get; private set; }
 
         public LogMessagesViewModel LogMessagesViewModel { get; set; }
-        public ILog Loggger
+        public ILog Logger
         {
             get
             {
@@ -308,11 +308,11 @@ namespace RenveLix.ViewModel
                 string s = XmlSerializeHelper.Serializer(typeof(AioBoxProfile), aio);
                 File.WriteAllText(filepath, s.Compress());
                 this.projectFilepath = filepath;
-                Loggger.Info(string.Format(AIOStringInfo.MsgProjectSave, filepath));
+                Logger.Info(string.Format(AIOStringInfo.MsgProjectSave, filepath));
             }
             catch (Exception ex)
             {
-                Loggger.Error(ex.Message, ex);
+                Logger.Error(ex.Message, ex);
             }
         }
 
@@ -348,13 +348,13 @@ namespace RenveLix.ViewModel
                     ProjectList.Add(manager);
                     this.projectFilepath = filePath;
                 }
-                Loggger.Info(string.Format(AIOStringInfo.MsgProjectLoad, System.IO.Path.GetFileName(filePath)));
+                Logger.Info(string.Format(AIOStringInfo.MsgProjectLoad, System.IO.Path.GetFileName(filePath)));
             }
             catch (Exception ex)
             {
                 // What did load stays open, but Save must not write it over the file it came from.
                 this.projectFilepath = string.Empty;
-                Loggger.Error(ex.Message, ex);
+                Logger.Error(ex.Message, ex);
             }
         }
         /// <summary>

@@ -33,10 +33,10 @@ namespace RenveLix.View.DockingManagerVMViews
             if (sender is ImageView imageView) imageView.OnImageVMPropertyUpdate((ImageViewModel)e.NewValue);
         }
 
-        public void OnImageVMPropertyUpdate(ImageViewModel imageView)
+        public void OnImageVMPropertyUpdate(ImageViewModel imgVM)
         {
-            DataContext = imageView;
-            AutoGenControl(imageView);
+            DataContext = imgVM;
+            AutoGenControl(imgVM);
         }
 
         private void AutoGenControl(ImageViewModel imgVM)
