@@ -244,7 +244,7 @@ namespace RenveLix.Model
                 case DataItemTypeEnum.Integer64:
                     return BitConverter.ToInt64(bts, 0).ToString(format);
                 case DataItemTypeEnum.Unsigned8:
-                    return Convert.ToByte(bts[0]).ToString(format);
+                    return bts[0].ToString(format);
                 case DataItemTypeEnum.Unsigned16:
                     return BitConverter.ToUInt16(bts, 0).ToString(format);
                 case DataItemTypeEnum.Unsigned32:

@@ -124,8 +124,7 @@ namespace RenveLix.ViewModel
 
             try
             {
-                var obj = await _update.LoadFile(progress, Filepath);
-                UpdateFileObject = obj;
+                UpdateFileObject = await _update.LoadFile(progress, Filepath);
                 StatuMessage = "load:" + FileName;
             }
             catch (Exception ex)
