@@ -1,6 +1,6 @@
 // Stand-in for the I/O box (the device): the box's side of the configuration protocol that
 // BoxPconn.AIODevice talks (frame layout and commands 1-5 at the top of
-// 001_RenveLix/BoxPconn/AIODevice.cs), and the network-scan commands ScanModuleViewModel sends
+// BoxPconn/AIODevice.cs), and the network-scan commands ScanModuleViewModel sends
 // (7 scan, 8 network settings, 9 light, 10 restart), on UDP 8967 of the box's address and, when
 // PconnSerialPort is set, on that serial port (115200 8N1). This file builds and parses frames
 // with its own code.

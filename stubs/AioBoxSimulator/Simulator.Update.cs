@@ -2,7 +2,7 @@
 // 1024 of its address and, when UpdateSerialPort is set, on that serial port (115200 8N1). It answers
 // restart, confirm (device info) and finish, and really receives an update: each slot's packets after a
 // negotiation, reassembled on finish. The frame layout is written once, at the top of
-// 002_AIOUpdate/src/DataPacket/PacketFrame.cs; this file builds and parses frames with its own code.
+// AIOUpdate/DataPacket/PacketFrame.cs; this file builds and parses frames with its own code.
 using System.Collections.Concurrent;
 using System.IO.Ports;
 using System.Net;

@@ -6,7 +6,7 @@
 //                AES-256-ECB encrypted without padding; block 1 uses the key, block i (from 2) the
 //                previous block's key with its 256 bits rotated by (i * (i + 1) / 2) % 256
 // Usage, from the repository root:
-//   dotnet run --project stubs/GsdPack -- [stubs/GsdPack/AIOBox.xml] [001_RenveLix/src/GSD/AIOBox.gsdx]
+//   dotnet run --project stubs/GsdPack -- [stubs/GsdPack/AIOBox.xml] [RenveLix/GSD/AIOBox.gsdx]
 using System.Buffers.Binary;
 using System.Security.Cryptography;
 using System.Text;
@@ -14,7 +14,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 string input = args.Length > 0 ? args[0] : "stubs/GsdPack/AIOBox.xml";
-string output = args.Length > 1 ? args[1] : "001_RenveLix/src/GSD/AIOBox.gsdx";
+string output = args.Length > 1 ? args[1] : "RenveLix/GSD/AIOBox.gsdx";
 
 Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 var gb2312 = Encoding.GetEncoding("gb2312", EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback);

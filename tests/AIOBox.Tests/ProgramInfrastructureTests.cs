@@ -77,7 +77,7 @@ public class ProgramInfrastructureTests
     [Fact]
     public void ViewsShowNoFixedChineseAndTheirTextKeysAreInBothLanguages()
     {
-        var xaml = Directory.GetFiles(Path.Combine(SourceDir(), "../../001_RenveLix/src"), "*.xaml", SearchOption.AllDirectories)
+        var xaml = Directory.GetFiles(Path.Combine(SourceDir(), "../../RenveLix"), "*.xaml", SearchOption.AllDirectories)
             .Select(File.ReadAllText).ToList();
         Assert.DoesNotContain(xaml, text => Regex.IsMatch(text, "=\"[^\"]*\\p{IsCJKUnifiedIdeographs}"));
         // AccentColorBrush comes from the accent, not from a language file.
